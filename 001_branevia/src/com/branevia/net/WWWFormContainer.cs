@@ -1,0 +1,77 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Text;
+
+namespace com.branevia.net {
+	/// <summary>
+	/// Collects text fields for GET or POST and binary data for POST, in a single WWWForm.
+	/// </summary>
+	public class WWWFormContainer {
+		private Dictionary<string, string> data;
+		private WWWForm form;
+		private Encoding encode;
+		
+		public WWWFormContainer() {
+			form = new WWWForm();
+			data = new Dictionary<string, string>();
+		}
+		
+		public void AddField(string fieldName, int value) {
+			// Dictionary.Add throws on a duplicate field name.
+			data.Add(fieldName, value.ToString());
+		}
+		public void AddField(string fieldName, float value) {
+			// float.ToString uses the current culture, so the decimal separator may be a comma.
+			data.Add(fieldName, value.ToString());
+		}
+		public void AddField(string fieldName, string value) {
+			data.Add(fieldName, value);
+		}
+		public void AddField(string fieldName, string value, Encoding e) {
+			data.Add(fieldName, EncodingConvert(e,value));
+		}
+		public void AddBinaryData (string field, byte[] contents) {
+			form.AddBinaryData(field, contents);
+		}
+		
+		/* ======================= */
+		/* = Enconding Converter = */
+		/* ======================= */
+		private string EncodingConvert(Encoding e, string str) {
+			// Round-trips the string through the encoding, so characters it cannot represent come
+			// back replaced.
+			byte[] buffer = e.GetBytes(str);
+			char[] buffer1 = new char[e.GetCharCount (buffer, 0, buffer.Length)];
+			e.GetChars (buffer, 0, buffer.Length, buffer1, 0);
+			string send_str = new string (buffer1); 
+			
+			return send_str;
+		}
+		/* =============== */
+		/* = Retorno WWW = */
+		/* =============== */
+		public WWWForm POSTForm() {
+			foreach(KeyValuePair<string, string> v in data) {
+				// The text fields are added to the same form on every call, so a second call
+				// doubles them.
+				form.AddField(v.Key, v.Value);
+			}
+			
+			return form; 
+		}
+		
+		public string GETForm() {
+			string str ="";
+			
+			foreach(KeyValuePair<string, string> v in data) {
+				// Values are not URL-escaped; for example a=1 and b=2 produce "a=1&b=2".
+				str += v.Key + "=" + v.Value + "&";
+			}
+			
+			// Removes the trailing "&" and leaves an empty string unchanged.
+			return str.Length > 0 ? str.Substring(0, str.Length-1) : str;
+		}
+		
+	}
+	
+}
