@@ -42,12 +42,12 @@ public class HelpScreen : CScreen, IUpdateable
 
         this.visible = false;
 
-        this.AddListener(TitleEvent.ON_CLICK, this.OnButtonClick);
+        this.AddListener(InterfaceEventType.MOUSE_CLICK, this.OnButtonClick);
     }
 
     protected void OnEnterPress(BaseEvent p_event)
     {
-        this.Dispatch(InterfaceEvent.COMMAND, State.OK);
+        this.Dispatch(InterfaceEventType.SELECT, State.OK);
     }
 
     protected void OnButtonClick(BaseEvent p_event)
@@ -56,10 +56,10 @@ public class HelpScreen : CScreen, IUpdateable
         switch (l_event.target.name)
         {
             case "ok":
-                this.Dispatch(InterfaceEvent.COMMAND, State.OK);
+                this.Dispatch(InterfaceEventType.SELECT, State.OK);
                 break;
             case "voltar":
-                this.Dispatch(InterfaceEvent.COMMAND, State.VOLTAR);
+                this.Dispatch(InterfaceEventType.SELECT, State.VOLTAR);
                 break;
         }
     }
@@ -70,7 +70,7 @@ public class HelpScreen : CScreen, IUpdateable
         // once per key-up.
         if (Input.GetKeyUp(KeyCode.Return))
         {
-            this.Dispatch(InterfaceEvent.COMMAND, State.OK);
+            this.Dispatch(InterfaceEventType.SELECT, State.OK);
         }
     }
 
@@ -90,7 +90,7 @@ public class HelpScreen : CScreen, IUpdateable
         base.ScreenHide();
 
         // This removes an OnEnterPress stage listener. It is never added in this class.
-        this.stage.RemoveListener(InputEventType.KEY_DOWN, this.OnEnterPress);
+        this.stage.RemoveListener(InterfaceEventType.INPUT_DOWN, this.OnEnterPress);
 
         // Must be unregistered on hide, otherwise Return keeps dispatching OK from a hidden
         // screen.

@@ -53,7 +53,7 @@ public class LoginFormScreen : ContainerObject
         _emailField.x = 244;
         _emailField.y = 247;
         _emailField.width = 266;
-        _emailField.type = TextFieldType.SINGLE_LINE;
+        _emailField.type = TextFieldType.INPUT;
         _emailField.cursorColor = Color.black;
         _emailField.selectionColor = Color.black;
         
@@ -64,7 +64,7 @@ public class LoginFormScreen : ContainerObject
         _passwordField.selectionColor = Color.black;        
         // The hidden type masks what the user types. The password getter still returns the plain
         // text.
-        _passwordField.type = TextFieldType.SINGLE_LINE_HIDDEN;
+        _passwordField.type = TextFieldType.PASSWORD;
         _passwordField.width = 266;
 
         _errorField = new TextField("ui.component.form_input");
@@ -90,7 +90,7 @@ public class LoginFormScreen : ContainerObject
         // Starts hidden. The "voltar" button only hides the form and dispatches no command.
         base.visible = false;
 
-        this.AddListener(TitleEvent.ON_CLICK, this.OnButtonClick);
+        this.AddListener(InterfaceEventType.MOUSE_CLICK, this.OnButtonClick);
     }
 
     public string email
@@ -137,10 +137,10 @@ public class LoginFormScreen : ContainerObject
         switch (l_event.target.name)
         {
             case "ok":
-                this.Dispatch(InterfaceEvent.COMMAND, State.OK);
+                this.Dispatch(InterfaceEventType.SELECT, State.OK);
                 break;
             case "fb":
-                this.Dispatch(InterfaceEvent.COMMAND, State.LOGIN_FACEBOOK);
+                this.Dispatch(InterfaceEventType.SELECT, State.LOGIN_FACEBOOK);
                 break;
             case "voltar":
                 // Closes locally without any event, so a listener is not told that the form was

@@ -68,7 +68,7 @@ public class MainScreen : com.branevia.ui.component.CScreen {
         
         // A single listener on the screen handles clicks from every button nested under it,
         // including those inside buttonContainer.
-        this.AddListener(TitleEvent.ON_CLICK, this.OnButtonClick);
+        this.AddListener(InterfaceEventType.MOUSE_CLICK, this.OnButtonClick);
     }
 
     protected void OnButtonClick(BaseEvent p_event)
@@ -79,22 +79,22 @@ public class MainScreen : com.branevia.ui.component.CScreen {
         switch (l_event.target.name)
         {
             case "jogar":
-                this.Dispatch(InterfaceEvent.COMMAND, State.JOGAR);
+                this.Dispatch(InterfaceEventType.SELECT, State.JOGAR);
                 break;
             case "login":
-                this.Dispatch(InterfaceEvent.COMMAND, State.LOGIN);
+                this.Dispatch(InterfaceEventType.SELECT, State.LOGIN);
                 break;
             case "login_facebook":
-                this.Dispatch(InterfaceEvent.COMMAND, State.LOGIN_FACEBOOK);
+                this.Dispatch(InterfaceEventType.SELECT, State.LOGIN_FACEBOOK);
                 break;
             case "cadastro":
-                this.Dispatch(InterfaceEvent.COMMAND, State.CADASTRO);
+                this.Dispatch(InterfaceEventType.SELECT, State.CADASTRO);
                 break;
             case "ranking":
-                this.Dispatch(InterfaceEvent.COMMAND, State.RANKING);
+                this.Dispatch(InterfaceEventType.SELECT, State.RANKING);
                 break;
             case "promo":
-                this.Dispatch(InterfaceEvent.COMMAND, State.PROMO);
+                this.Dispatch(InterfaceEventType.SELECT, State.PROMO);
                 break;
         }
     }

@@ -36,11 +36,11 @@ public class ModalScreen : ContainerObject
         _modalLabel.style = FontStyleType.BOLD;
         _modalLabel.size = 38;
         _modalLabel.textColor = Color.white;
-        _modalLabel.aligment = TextFieldAligment.center;
+        _modalLabel.aligment = TextFieldAligment.CENTER;
         _modalLabel.singleLine = false;
         _modalLabel.x = 248;
         _modalLabel.y = 140;
-        _modalLabel.autoSize = TextFieldAutoSize.none;
+        _modalLabel.autoSize = TextFieldAutoSize.NONE;
         _modalLabel.width = 400;
         _modalLabel.height = 235;
         _modalLabel.text = string.Empty;        
@@ -62,7 +62,7 @@ public class ModalScreen : ContainerObject
         height = 500;
         visible = false;
 
-        AddListener((int)InterfaceEventType.COMPONENT_CLICK, OnButtonClick);
+        AddListener(InterfaceEventType.MOUSE_CLICK, OnButtonClick);
     }
     
     /// <summary>
@@ -86,7 +86,7 @@ public class ModalScreen : ContainerObject
                 visible = false;
                 // Hides before dispatching, so a handler that calls Call again leaves the popup
                 // visible.
-                Dispatch((int)InterfaceEventType.SCREEN_INTERACT, State.CLOSE);
+                Dispatch(InterfaceEventType.SELECT, State.CLOSE);
                 break;
         }
     }

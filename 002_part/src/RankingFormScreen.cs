@@ -53,7 +53,7 @@ public class RankingFormScreen : ContainerObject
         _usernameField.x = 331;
         _usernameField.y = 245;
         _usernameField.width = 266;
-        _usernameField.type = TextFieldType.Username;
+        _usernameField.type = TextFieldType.INPUT;
         _usernameField.cursorColor = Color.black;
         _usernameField.selectionColor = Color.black;
         _usernameField.text = string.Empty;
@@ -63,7 +63,7 @@ public class RankingFormScreen : ContainerObject
         _passwordField.y = 310;
         _passwordField.cursorColor = Color.black;
         _passwordField.selectionColor = Color.black;
-        _passwordField.type = TextFieldType.Username;
+        _passwordField.type = TextFieldType.INPUT;
         _passwordField.width = 266;
 
         _voltarButton = new CInteractive();
@@ -170,7 +170,7 @@ public class RankingFormScreen : ContainerObject
         AddChild(_termRadio);
 
         visible = false;
-        AddListener((int)InterfaceEventType.COMPONENT_CLICK, OnButtonClick);
+        AddListener(InterfaceEventType.MOUSE_CLICK, OnButtonClick);
     }
 
     public string pilotName
@@ -221,7 +221,7 @@ public class RankingFormScreen : ContainerObject
             case "ok":
                 // Only dispatches; the form stays visible and the listener reads pilotName, email
                 // and the opt-ins.
-                Dispatch((int)InterfaceEventType.SCREEN_INTERACT, State.OK);
+                Dispatch(InterfaceEventType.SELECT, State.OK);
                 break;
 
             case "voltar":
@@ -243,7 +243,7 @@ public class RankingFormScreen : ContainerObject
             // Clicking the underlined terms text asks the listener to show the terms; it does not
             // change acceptance.
             case "term_text":
-                Dispatch((int)InterfaceEventType.SCREEN_INTERACT, State.TERM);
+                Dispatch(InterfaceEventType.SELECT, State.TERM);
                 break;
 
             case "brand_news":

@@ -164,7 +164,7 @@ public class RankingScreen : ContainerObject
         _semanaButton.toggle = _mode == RankingScreenMode.SEMANA;
 
         visible = false;
-        AddListener((int)InterfaceEventType.COMPONENT_CLICK, OnButtonClick);
+        AddListener(InterfaceEventType.MOUSE_CLICK, OnButtonClick);
     }
 
     /// <summary>

@@ -3,7 +3,7 @@ using com.branevia.ui.component;
 using UnityEngine;
 
 /// <summary>
-/// Sign-up overlay, hidden until shown; it reports choices by dispatching MENU.CHANGE with a State
+/// Sign-up overlay, hidden until shown; it reports choices by dispatching InterfaceEventType.SELECT with a State
 /// value and leaves validation and submission to the listener.
 /// </summary>
 public class RegisterFormScreen:ContainerObject  
@@ -187,7 +187,7 @@ public class RegisterFormScreen:ContainerObject
 		visible = false;
 		// Every child button reports through this one listener, told apart by the name set on
 		// each.
-		AddListener(MENU.SELECT, OnButtonClick);
+		AddListener(InterfaceEventType.MOUSE_CLICK, OnButtonClick);
 	}
 
 	
@@ -293,7 +293,7 @@ public class RegisterFormScreen:ContainerObject
 				_mailconfirmField.type = 
 					_mailField.type = 
 						_nickField.type =
-						_nameField.type = TextFieldType.NORMAL;
+						_nameField.type = TextFieldType.INPUT;
 		// The state field takes two characters; both password fields take at most ten.
 		_stateField.maxChar = 2;
 		_passField.maxChar = _passconfirmField.maxChar = 10;
@@ -303,22 +303,22 @@ public class RegisterFormScreen:ContainerObject
 
 		// The first two arguments are left at zero; the last two place each field on the form
 		// artwork.
-		_nameField.Transform (0,0, 115,203);
+		_nameField.Transform (0,0, 115,203, ReferenceFlag.NONE);
 		_nameField.width = 272;
-		_nickField.Transform (0,0, 420,203);
+		_nickField.Transform (0,0, 420,203, ReferenceFlag.NONE);
 		_nickField.width = 213;
-		_mailField.Transform (0,0, 115,268);
+		_mailField.Transform (0,0, 115,268, ReferenceFlag.NONE);
 		_mailField.width = 272;
-		_mailconfirmField.Transform (0,0, 115,334);
+		_mailconfirmField.Transform (0,0, 115,334, ReferenceFlag.NONE);
 		_mailconfirmField.width = 272;
 		
-		_passField.Transform (0,0, 417,331);
+		_passField.Transform (0,0, 417,331, ReferenceFlag.NONE);
 		_passField.width = 80;
-		_passconfirmField.Transform (0,0, 417,396);
+		_passconfirmField.Transform (0,0, 417,396, ReferenceFlag.NONE);
 		_passconfirmField.width = 80;
-		_stateField.Transform (0,0, 115,396);
+		_stateField.Transform (0,0, 115,396, ReferenceFlag.NONE);
 		_stateField.width = 35;
-		_cityField.Transform (0,0, 220,395);
+		_cityField.Transform (0,0, 220,395, ReferenceFlag.NONE);
 		_cityField.width = 155;
 		
 		AddChild(_nameField);
@@ -353,14 +353,14 @@ public class RegisterFormScreen:ContainerObject
 	protected void OnButtonClick (BaseEvent p_event )
 	{
 		InterfaceEvent e = p_event as InterfaceEvent; 
-		// Assumes every MENU.SELECT carries an InterfaceEvent; anything else leaves e null and
+		// Assumes every InterfaceEventType.MOUSE_CLICK carries an InterfaceEvent; anything else leaves e null and
 		// throws here.
 		switch (e.target.name) {
 		case "ok":
-			Dispatch(MENU.CHANGE, State.OK);
+			Dispatch(InterfaceEventType.SELECT, State.OK);
 			break;
 		case "fb":
-			Dispatch(MENU.CHANGE, State.LOGIN_FACEBOOK);
+			Dispatch(InterfaceEventType.SELECT, State.LOGIN_FACEBOOK);
 			break;
 		case "male":
 			_maleRadio.toggle = true;
@@ -383,7 +383,7 @@ public class RegisterFormScreen:ContainerObject
 			_acceptBrandNewsRadio.toggle = !_acceptBrandNewsRadio.toggle;
 			break;
 		case "term_text":
-			Dispatch(MENU.CHANGE, State.TERM);
+			Dispatch(InterfaceEventType.SELECT, State.TERM);
 			break;
 		case "voltar":
 			// Back only hides the overlay and dispatches nothing, so the listener gets no notice.

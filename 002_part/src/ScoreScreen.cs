@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Post-race result screen; which account buttons show depends on mode, and choices go out as
-/// MENU.CHANGE events.
+/// InterfaceEventType.SELECT events.
 /// </summary>
 public class ScoreScreen:CScreen 
 {
@@ -102,7 +102,7 @@ public class ScoreScreen:CScreen
 		// before registering, only cadastro and login show.
 		mode = ScoreScreenMode.NO_REGISTER;
 		
-		AddListener (MENU.SELECT, OnButtonClick);
+		AddListener (InterfaceEventType.MOUSE_CLICK, OnButtonClick);
 	}
 
 	/// <summary>
@@ -156,30 +156,30 @@ public class ScoreScreen:CScreen
 		switch(e.target.name)
 		{
 			case "repetir":
-				Dispatch(MENU.CHANGE, State.REPETIR);
+				Dispatch(InterfaceEventType.SELECT, State.REPETIR);
 				break;
 			case "select":
-				Dispatch(MENU.CHANGE, State.SELECT_CAR);
+				Dispatch(InterfaceEventType.SELECT, State.SELECT_CAR);
 				break;
 			case "sair":
-				Dispatch(MENU.CHANGE, State.SAIR);
+				Dispatch(InterfaceEventType.SELECT, State.SAIR);
 				break;
 			case "cadastro":
 				//trocou o estado
-				Dispatch(MENU.CHANGE, State.CADASTRO);
+				Dispatch(InterfaceEventType.SELECT, State.CADASTRO);
 				break;
 			case "login":
 				//trocou o estado
-				Dispatch(MENU.CHANGE, State.LOGIN);
+				Dispatch(InterfaceEventType.SELECT, State.LOGIN);
 				break;
 			case "facebook":
 				//posta o score  e mudar o estado
 				WebserviceController.PublishTime(playerPosition,(int)(raceTime * 1000), playerTrack);
 				mode = ScoreScreenMode.FACEBOOK_LOGIN;
-				Dispatch(MENU.CHANGE, State.FACEBOOK);
+				Dispatch(InterfaceEventType.SELECT, State.FACEBOOK);
 				break;
 			case "ranking":
-				Dispatch(MENU.CHANGE, State.RANKING);
+				Dispatch(InterfaceEventType.SELECT, State.RANKING);
 				break;
 		}
 	}

@@ -185,7 +185,7 @@ public class TermScreen : ContainerObject
 		track.AddListener(InterfaceEventType.MOUSE_DOWN, OnSliderMouse);
 		stage.AddListener(InterfaceEventType.MOUSE_UP, OnSliderMouse);
 		
-		AddListener( InterfaceEventType.CLICK, OnButtonClick );
+		AddListener( InterfaceEventType.MOUSE_CLICK, OnButtonClick );
 
         // Hover events from any child bubble up to here, and only the three hotspot names react to
         // them.
@@ -267,7 +267,7 @@ public class TermScreen : ContainerObject
 		case "close":
 			WebserviceController.MarkTerms();
 			visible = false;
-			Dispatch( InterfaceEventType.CUSTOM_3, State.CLOSE );
+			Dispatch( InterfaceEventType.SELECT, State.CLOSE );
 			break;
 
         // Exactly one info panel is shown at a time, and the back button is visible whenever any

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using com.branevia.system;
 using com.branevia.ui.component;
 using com.branevia.ui.core;
-using com.branevia.ui.effect;
-using com.branevia.ui.style.component;
 
 /// <summary>
 /// Track selection screen. It drives the OK state from the 3D carousel and dispatches OK or VOLTAR
@@ -50,13 +48,13 @@ public class TrackSelectScreen : CScreen, IUpdateable
 
         visible = false;
 
-        AddListener(InterfaceEventType.CLICK, OnButtonClick);
+        AddListener(InterfaceEventType.MOUSE_CLICK, OnButtonClick);
     }
 
 
     protected void OnEnterPress(BaseEvent p_event)
     {
-        Dispatch(InterfaceEventType.CUSTOM_3, State.OK);
+        Dispatch(InterfaceEventType.SELECT, State.OK);
     }
 
     protected void OnButtonClick(BaseEvent p_event)
@@ -66,11 +64,11 @@ public class TrackSelectScreen : CScreen, IUpdateable
         switch (ie.target.name)
         {
             case "ok":
-                Dispatch(InterfaceEventType.CUSTOM_3, State.OK);
+                Dispatch(InterfaceEventType.SELECT, State.OK);
                 break;
 
             case "voltar":
-                Dispatch(InterfaceEventType.CUSTOM_3, State.VOLTAR);
+                Dispatch(InterfaceEventType.SELECT, State.VOLTAR);
                 break;
         }
     }
@@ -110,7 +108,7 @@ public class TrackSelectScreen : CScreen, IUpdateable
         // applies to the keyboard.
         if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Return))
         {
-            Dispatch(InterfaceEventType.CUSTOM_3, State.OK);
+            Dispatch(InterfaceEventType.SELECT, State.OK);
         }
 
     }
@@ -133,7 +131,7 @@ public class TrackSelectScreen : CScreen, IUpdateable
     {
         base.ScreenHide();
 
-        stage.RemoveListener(InterfaceEventType.KEY_UP, OnEnterPress);
+        stage.RemoveListener(InterfaceEventType.INPUT_UP, OnEnterPress);
 
         Core.Remove<IUpdateable>(this);
 

@@ -82,9 +82,9 @@ public class TubeRaceApplication : MonoBehaviour
 			
 		gui = InterfaceBehaviour.instance.application as TubeRaceInterface;
 		
-		gui.AddListener(TubeRaceInterface.EVENT_INTERFACE_SELECTION, OnInterfaceSelection);
-		gui.stage.AddListener(InterfaceEventType.ROLL_OVER, OnStageMouse);
-		gui.stage.AddListener(InterfaceEventType.CLICK, OnStageMouse);
+		gui.AddListener(InterfaceEventType.SELECT, OnInterfaceSelection);
+		gui.stage.AddListener(InterfaceEventType.MOUSE_OVER, OnStageMouse);
+		gui.stage.AddListener(InterfaceEventType.MOUSE_CLICK, OnStageMouse);
 	}
 	
 	protected void OnStageMouse(BaseEvent p_event)
@@ -97,7 +97,7 @@ public class TubeRaceApplication : MonoBehaviour
 		{
 			switch (evt.type)
 			{
-				case InterfaceEventType.ROLL_OVER:
+				case InterfaceEventType.MOUSE_OVER:
 				{					
 					AudioSource source = GameObject.Find("ui.sfx.over").GetComponent<AudioSource>() as AudioSource;
 					
@@ -105,7 +105,7 @@ public class TubeRaceApplication : MonoBehaviour
 				}
 				break;
 				
-				case InterfaceEventType.CLICK:
+				case InterfaceEventType.MOUSE_CLICK:
 				{					
 					AudioSource source = GameObject.Find("ui.sfx.click").GetComponent<AudioSource>() as AudioSource;
 					

@@ -124,7 +124,7 @@ public class TubeRaceHUD : ContainerObject
         // The mask is anchored at its bottom centre and starts at height 0. It grows upward as
         // speedRatio rises, revealing more of the meter.
         _speedMeterContainer.py = 1;
-        _speedMeterContainer.reference = ReferenceFlag.CENTER_BOTTOM;
+        _speedMeterContainer.reference = ReferenceFlag.PIVOT_Y;
         _speedMeterContainer.width = _speedMeter.width;
         _speedMeterContainer.height = 0;
 

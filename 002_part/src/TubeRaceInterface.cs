@@ -1,8 +1,6 @@
 using UnityEngine;
 using com.branevia.ui;
 using com.branevia.ui.core;
-using com.branevia.ui.mvc;
-using com.branevia.ui.layout;
 using com.branevia.ui.component;
 using LitJson;
 
@@ -59,16 +57,16 @@ public class TubeRaceInterface : ContainerObject {
 		
 		WebserviceController.CheckFacebookLoginStatus();
 		
-		screen.main.AddListener(InterfaceEventType.CLICK, OnMainScreenSelect);
-		screen.vehicle.AddListener(InterfaceEventType.CLICK, OnVehicleScreenSelect);
-		screen.track.AddListener(InterfaceEventType.CLICK, OnTrackScreenSelect);
-		screen.help.AddListener(InterfaceEventType.CLICK, OnHelpScreenSelect);
-		screen.register.AddListener(InterfaceEventType.CLICK, OnRegisterFormSelect);
-		screen.score.AddListener(InterfaceEventType.CLICK, OnScoreSelect);
-		term.AddListener(InterfaceEventType.CLICK, OnTermSelect);
-		rankingForm.AddListener(InterfaceEventType.CLICK, OnRankingFormSelect);
-		loginForm.AddListener(InterfaceEventType.CLICK, OnLoginFormSelect);
-		modal.AddListener(InterfaceEventType.CLICK, OnModalSelect);
+		screen.main.AddListener(InterfaceEventType.SELECT, OnMainScreenSelect);
+		screen.vehicle.AddListener(InterfaceEventType.SELECT, OnVehicleScreenSelect);
+		screen.track.AddListener(InterfaceEventType.SELECT, OnTrackScreenSelect);
+		screen.help.AddListener(InterfaceEventType.SELECT, OnHelpScreenSelect);
+		screen.register.AddListener(InterfaceEventType.SELECT, OnRegisterFormSelect);
+		screen.score.AddListener(InterfaceEventType.SELECT, OnScoreSelect);
+		term.AddListener(InterfaceEventType.SELECT, OnTermSelect);
+		rankingForm.AddListener(InterfaceEventType.SELECT, OnRankingFormSelect);
+		loginForm.AddListener(InterfaceEventType.SELECT, OnLoginFormSelect);
+		modal.AddListener(InterfaceEventType.SELECT, OnModalSelect);
 		
 		// The HUD is a direct child and is not scaled with _interface; OnStageResize sizes it to
 		// the stage in pixels instead.
@@ -305,7 +303,7 @@ public class TubeRaceInterface : ContainerObject {
 				// Hides the current screen without calling another one, leaving the stage clear
 				// for the race.
 				screen.current.ScreenHide();
-				Dispatch(InterfaceEventType.CLICK, State.GAME_START);
+				Dispatch(InterfaceEventType.SELECT, State.GAME_START);
 				
 				break;
 				
@@ -514,7 +512,7 @@ public class TubeRaceInterface : ContainerObject {
 
 				TubeRacePodModel val = screen.vehicle.model;
 				// args[1] is passed on unchanged to the listener of this interface.
-				Dispatch(InterfaceEventType.CLICK, State.SELECT_CAR, ((object[])p_event.args)[1]);
+				Dispatch(InterfaceEventType.SELECT, State.SELECT_CAR, ((object[])p_event.args)[1]);
 				break;
 
 			case VehicleSelectScreen.State.VOLTAR:
@@ -554,7 +552,7 @@ public class TubeRaceInterface : ContainerObject {
 			case HelpScreen.State.OK:
 			{
 				screen.current.ScreenHide();
-				Dispatch(InterfaceEventType.CLICK, State.GAME_START);
+				Dispatch(InterfaceEventType.SELECT, State.GAME_START);
 
 			break;
 			}
@@ -575,7 +573,7 @@ public class TubeRaceInterface : ContainerObject {
 		{
 		case "interface_close":
 			
-			Dispatch(InterfaceEventType.CLICK, State.GAME_CLOSE);
+			Dispatch(InterfaceEventType.SELECT, State.GAME_CLOSE);
 			break;
 			
 		case "interface_fullscreen":

@@ -104,23 +104,23 @@ public class VehicleSelectScreen : CScreen, IUpdateable
 		_iconTubejet = new Sprite("ui.screen.vehicle.icon_jet");
 		_iconTubejet.name = "icon_jet";
 		_iconTubejet.AddChild(new Shape("ui.screen.vehicle.detail_tip"));
-		_iconTubejet.AddListener(InterfaceEventType.UP, OnButtonMouse);
-		_iconTubejet.AddListener(InterfaceEventType.OUT, OnButtonMouse);
-		_iconTubejet.AddListener(InterfaceEventType.CLICK, OnButtonMouse);
+		_iconTubejet.AddListener(InterfaceEventType.MOUSE_UP, OnButtonMouse);
+		_iconTubejet.AddListener(InterfaceEventType.MOUSE_OUT, OnButtonMouse);
+		_iconTubejet.AddListener(InterfaceEventType.MOUSE_CLICK, OnButtonMouse);
 		
 		_iconTubeoss = new Sprite("ui.screen.vehicle.icon_oss");
 		_iconTubeoss.name = "icon_oss";
 		_iconTubeoss.AddChild(new Shape("ui.screen.vehicle.detail_tip"));
-		_iconTubeoss.AddListener(InterfaceEventType.UP, OnButtonMouse);
-		_iconTubeoss.AddListener(InterfaceEventType.OUT, OnButtonMouse);
-		_iconTubeoss.AddListener(InterfaceEventType.CLICK, OnButtonMouse);
+		_iconTubeoss.AddListener(InterfaceEventType.MOUSE_UP, OnButtonMouse);
+		_iconTubeoss.AddListener(InterfaceEventType.MOUSE_OUT, OnButtonMouse);
+		_iconTubeoss.AddListener(InterfaceEventType.MOUSE_CLICK, OnButtonMouse);
 		
 		_iconZomax = new Sprite("ui.screen.vehicle.icon_zomax");
 		_iconZomax.name = "icon_zomax";
 		_iconZomax.AddChild(new Shape("ui.screen.vehicle.detail_tip"));
-		_iconZomax.AddListener(InterfaceEventType.UP, OnButtonMouse);
-		_iconZomax.AddListener(InterfaceEventType.OUT, OnButtonMouse);
-		_iconZomax.AddListener(InterfaceEventType.CLICK, OnButtonMouse);
+		_iconZomax.AddListener(InterfaceEventType.MOUSE_UP, OnButtonMouse);
+		_iconZomax.AddListener(InterfaceEventType.MOUSE_OUT, OnButtonMouse);
+		_iconZomax.AddListener(InterfaceEventType.MOUSE_CLICK, OnButtonMouse);
 		
 		UpdateThumb();
 		
@@ -147,14 +147,14 @@ public class VehicleSelectScreen : CScreen, IUpdateable
 		
 		visible = false;
 		
-		AddListener(InterfaceEventType.CLICK, OnButtonClick);
+		AddListener(InterfaceEventType.MOUSE_CLICK, OnButtonClick);
 	}
 	
 	public void Update()
 	{
 		if(Input.GetKeyUp(KeyCode.Return)) 
 		{
-			Dispatch(InterfaceEventType.CUSTOM_EVENT, State.OK);
+			Dispatch(InterfaceEventType.SELECT, State.OK);
 		}
 		if(Input.GetKeyUp(KeyCode.RightArrow)) 
 		{
@@ -186,7 +186,7 @@ public class VehicleSelectScreen : CScreen, IUpdateable
 		_thumbTubeoss.sx = _thumbTubeoss.sy = model == TubeRacePodModel.TUBE_OSS ? .55f : .4f;
 		_thumbZomax.sx = _thumbZomax.sy = model == TubeRacePodModel.ZOMAX ? .55f : .4f;
 
-		Dispatch(InterfaceEventType.CUSTOM_EVENT, State.CHANGE_CAR, _model);
+		Dispatch(InterfaceEventType.SELECT, State.CHANGE_CAR, _model);
 	}
 
 	protected void OnButtonMouse(BaseEvent p_event)
@@ -196,7 +196,7 @@ public class VehicleSelectScreen : CScreen, IUpdateable
 		if(l_object == null) return;
 		if(l_object.GetChildAt(0) == null) return;
 		
-		if(l_event.type == (uint)InterfaceEventType.CLICK)
+		if(l_event.type == InterfaceEventType.MOUSE_CLICK)
 		{
 			ShowDetail();
 		}
@@ -223,7 +223,7 @@ public class VehicleSelectScreen : CScreen, IUpdateable
 		switch(l_event.target.name)
 		{
 		case "ok":
-			Dispatch(InterfaceEventType.CUSTOM_EVENT, State.OK);
+			Dispatch(InterfaceEventType.SELECT, State.OK);
 		break;
 		case "down":
 			NextCar();
@@ -258,7 +258,7 @@ public class VehicleSelectScreen : CScreen, IUpdateable
 			} 
 			else
 			{
-				Dispatch(InterfaceEventType.CUSTOM_EVENT, State.VOLTAR);
+				Dispatch(InterfaceEventType.SELECT, State.VOLTAR);
 			}
 		break;
 		case "vehicle_detail":

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using com.branevia.math;
-using com.branevia.utils;
 
 namespace com.branevia.net
 {

@@ -27,7 +27,7 @@ namespace com.branevia.ui.component {
 			InputState state = (InputState) p_state;
 
 			// A disabled toggle never shows SELECTED, even while toggled.
-			state = ( _enabled ? _toggle : false ) ? state | InputState.SELECTED : state & ~InputState.SELECTED;
+			state = ( _enabled ? _toggle : false ) ? state | InputState.TOGGLE : state & ~InputState.TOGGLE;
 
 			return state;
 		}

@@ -45,7 +45,7 @@ namespace com.branevia.ui.component {
 		public override bool enabled {
 			set {
 				base.enabled = value;
-				state = value ? InputState.NONE : InputState.DISABLED;
+				state = value ? InputState.NONE : InputState.DISABLE;
 			}
 		}
 

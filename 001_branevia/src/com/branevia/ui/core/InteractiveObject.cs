@@ -309,7 +309,7 @@ namespace com.branevia.ui.core
 				{
 					// A second click within multiClickTime counts as multi-click; clickCount 1
 					// gives a single click.
-					case InputState.CLICK: Dispatch(clickCount[key] <= 1 ? InterfaceEventType.MOUSE_SINGLE_CLICK : InterfaceEventType.MOUSE_MULTI_CLICK, true); break;
+					case InputState.CLICK: Dispatch(clickCount[key] <= 1 ? InterfaceEventType.MOUSE_CLICK : InterfaceEventType.MOUSE_MULTI_CLICK, true); break;
 					case InputState.DOWN: Dispatch(InterfaceEventType.MOUSE_DOWN, true); break;
 					case InputState.UP: Dispatch(InterfaceEventType.MOUSE_UP, true); break;
 					case InputState.STAY: Dispatch(InterfaceEventType.MOUSE_STAY, true); break;
@@ -326,7 +326,7 @@ namespace com.branevia.ui.core
 
 			switch (p_state)
 			{
-				case InputState.CLICK: Dispatch(clickCount[key] <= 1 ? InterfaceEventType.INPUT_SINGLE_CLICK : InterfaceEventType.INPUT_MULTI_CLICK, true); break;
+				case InputState.CLICK: Dispatch(clickCount[key] <= 1 ? InterfaceEventType.INPUT_CLICK : InterfaceEventType.INPUT_MULTI_CLICK, true); break;
 				case InputState.DOWN: Dispatch(InterfaceEventType.INPUT_DOWN, true); break;
 				case InputState.UP: Dispatch(InterfaceEventType.INPUT_UP, true); break;
 				case InputState.HOLD: Dispatch(InterfaceEventType.INPUT_HOLD, true); break;

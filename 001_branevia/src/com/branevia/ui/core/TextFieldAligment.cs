@@ -9,6 +9,7 @@ namespace com.branevia.ui.core
     {
         LEFT = 6  ,
         CENTER = 7 ,
-        RIGHT = 8
+        RIGHT = 8 ,
+        CENTER_BOTTOM = 10
     }
 }

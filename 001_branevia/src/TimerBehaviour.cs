@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Timer host of the system controller object.
+/// </summary>
+public class TimerBehaviour : MonoBehaviour {
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Who drives a pod.
+/// </summary>
+public enum PodControllerType
+{
+	PLAYER,
+	CPU
+}

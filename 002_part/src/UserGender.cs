@@ -1,0 +1,8 @@
+/// <summary>
+/// Gender sent on registration, lower-cased.
+/// </summary>
+public enum UserGender
+{
+	MALE,
+	FEMALE
+}
