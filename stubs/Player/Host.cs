@@ -11,11 +11,15 @@ namespace Player
 	{
 		public static void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(); }
 
-		/// <summary>Runs frames until no web request is in flight (at most 20 s of frames), then a few more.</summary>
+		/// <summary>Runs frames until no web request has been in flight for ten frames (at most 20 s).</summary>
 		public static void Wait()
 		{
-			for (int i = 0; i < 1000 && WWW.inFlight > 0; i++) { Engine.Frame(); System.Threading.Thread.Sleep(20); }
-			Frames(5);
+			for (int i = 0, quiet = 0; i < 1000 && quiet < 10; i++)
+			{
+				Engine.Frame();
+				quiet = WWW.inFlight > 0 ? 0 : quiet + 1;
+				System.Threading.Thread.Sleep(WWW.inFlight > 0 ? 20 : 0);
+			}
 		}
 
 		/// <summary>Puts the pointer at interface coordinates (y from the top).</summary>
