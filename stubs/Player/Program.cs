@@ -12,6 +12,8 @@ namespace Player
 		public static int Main(string[] args)
 		{
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			int user = Array.IndexOf(args, "--facebook-user");
+			new FacebookPage(user >= 0 && user + 1 < args.Length ? args[user + 1] : null).Attach();
 			Level0.Register();
 			Engine.levelMissing = level => Console.WriteLine("level " + level + " is not available: the race is an engine scene that is not part of this project");
 			Engine.LoadLevel(0);

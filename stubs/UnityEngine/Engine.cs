@@ -28,6 +28,9 @@ namespace UnityEngine
 		/// <summary>Where Application.ExternalCall goes: the page's script, played by the host.</summary>
 		public static Action<string, object[]> externalCall;
 
+		/// <summary>Called at the start of each frame, before the scripts run: the host's part.</summary>
+		public static Action frameStarted;
+
 		/// <summary>Told when the game asks for a level the host has not registered.</summary>
 		public static Action<int> levelMissing;
 
@@ -44,7 +47,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects.ToArray()) g.DestroyNow();
 			objects.Clear(); _levels.Clear(); _pendingAwake.Clear(); _destroyQueue.Clear(); _events.Clear(); exceptions.Clear();
-			_pendingLevel = -1; externalCall = null; levelMissing = null;
+			_pendingLevel = -1; externalCall = null; levelMissing = null; frameStarted = null;
 			Time.Reset(); Input.Reset(); GUI.Reset(); GL.Reset();
 			Screen.width = 900; Screen.height = 500; Screen.fullScreen = false;
 			Application.loadedLevel = -1; AudioListener.volume = 1;
@@ -80,6 +83,7 @@ namespace UnityEngine
 		{
 			Time.Advance(step);
 			Input.BeginFrame();
+			if (frameStarted != null) Run(frameStarted);
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.started) { b.started = true; Call(b, "Start"); }
 			if (Time.timeScale > 0) foreach (MonoBehaviour b in Behaviours()) if (b.started) Call(b, "FixedUpdate");

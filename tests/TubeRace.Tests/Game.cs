@@ -19,13 +19,15 @@ namespace TubeRace.Tests
 	{
 		public static int missingLevel;
 
-		public static TubeRaceInterface Start()
+		/// <summary>A new player process; what the host joins to the engine (the page's script) is attached before level 0 loads.</summary>
+		public static TubeRaceInterface Start(Action attach = null)
 		{
 			Engine.Reset();
 			Core.Clear<IUpdateable>();
 			foreach (Type t in new[] { typeof(WebserviceController), typeof(Facebook), typeof(TubeRaceGameController) }) ResetStatics(t);
 			missingLevel = -1;
 			Engine.levelMissing = level => missingLevel = level;
+			if (attach != null) attach();
 			Level0.Register();
 			Engine.LoadLevel(0);
 			Host.Frames(2);
