@@ -59,8 +59,8 @@ namespace UnityEngine
 			Action build;
 			if (!_levels.TryGetValue(index, out build))
 			{
-				Debug.LogError("Level " + index + " couldn't be loaded: the player has no level with that index.");
 				if (levelMissing != null) levelMissing(index);
+				else Debug.Log("Level " + index + " couldn't be loaded: the player has no level with that index.");
 				return false;
 			}
 			bool first = Application.loadedLevel < 0;
@@ -128,16 +128,13 @@ namespace UnityEngine
 		internal static void AwakePending()
 		{
 			if (_loading) return;
-			Component[] ready;
-			while ((ready = _pendingAwake.Where(c => c.destroyed || c.gameObject.activeInHierarchy).ToArray()).Length > 0)
+			Component c;
+			while ((c = _pendingAwake.FirstOrDefault(x => x.destroyed || x.gameObject.activeInHierarchy)) != null)
 			{
-				foreach (Component c in ready)
-				{
-					_pendingAwake.Remove(c);
-					if (c.destroyed) continue;
-					c.awoken = true;
-					Call(c, "Awake");
-				}
+				_pendingAwake.Remove(c);
+				if (c.destroyed || c.awoken) continue;
+				c.awoken = true;
+				Call(c, "Awake");
 			}
 		}
 
