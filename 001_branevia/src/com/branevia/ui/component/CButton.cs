@@ -37,5 +37,10 @@ namespace com.branevia.ui.component {
 		protected override void OnStyle(UIComponentData p_style) {
 
 		}
+
+		public CButton() : base() {
+			_field = new TextField();
+			_container.AddChild( _field );
+		}
 	}
 }
