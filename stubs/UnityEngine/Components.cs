@@ -73,8 +73,6 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		public CollisionDetectionMode collisionDetectionMode;
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			switch (mode)
@@ -105,7 +103,6 @@ namespace UnityEngine
 		public Collider collider;
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts = new ContactPoint[0];
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 	}
 
 	/// <summary>There is no physics scene: rays hit nothing.</summary>
@@ -120,10 +117,7 @@ namespace UnityEngine
 		public float fieldOfView = 60;
 	}
 
-	public class AudioClip : Object
-	{
-		public float length;
-	}
+	public class AudioClip : Object { }
 
 	public static class AudioListener
 	{
@@ -145,10 +139,7 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	public class AnimationClip : Object
-	{
-		public float length;
-	}
+	public class AnimationClip : Object { }
 
 	public class Animation : Behaviour
 	{

@@ -176,7 +176,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale = 1;
-		public static int frameCount { get; private set; }
 
 		internal static void Advance(float step)
 		{
@@ -184,10 +183,9 @@ namespace UnityEngine
 			fixedDeltaTime = step;
 			time += deltaTime;
 			realtimeSinceStartup += step;
-			frameCount++;
 		}
 
-		internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1; }
+		internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; }
 	}
 
 	public static class Screen
@@ -229,7 +227,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return _held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _now.Contains(key) && !_before.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !_now.Contains(key) && _before.Contains(key); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 
 		/// <summary>The arrow keys and A/D (horizontal) or W/S (vertical), from -1 to 1.</summary>
 		public static float GetAxis(string axis)
@@ -247,7 +244,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -264,7 +260,6 @@ namespace UnityEngine
 		public Vector2 mousePosition;
 		public KeyCode keyCode;
 		public char character;
-		public void Use() { type = EventType.Used; }
 	}
 
 	public enum KeyCode

@@ -55,8 +55,6 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public string text = "";
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
 	}
 
 	public class GUIStyleState

@@ -77,7 +77,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return _transform; } }
 		public int layer { get; set; }
-		public string tag { get; set; }
 		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return _active; } }
@@ -149,7 +148,7 @@ namespace UnityEngine
 		internal GameObject Clone(Transform parent)
 		{
 			GameObject copy = new GameObject(name);
-			copy.layer = layer; copy.tag = tag; copy._active = _active;
+			copy.layer = layer; copy._active = _active;
 			copy._transform.parent = parent;
 			copy._transform.localPosition = _transform.localPosition;
 			copy._transform.localRotation = _transform.localRotation;
@@ -186,7 +185,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } internal set { go = value; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -230,8 +228,6 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-
-		public void StopAllCoroutines() { coroutines.Clear(); }
 
 		internal override void ResetEngineState() { base.ResetEngineState(); coroutines.Clear(); }
 	}
@@ -350,9 +346,6 @@ namespace UnityEngine
 		{
 			localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 		}
-
-		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 
 		internal IEnumerable<Transform> SelfAndDescendants()
 		{
