@@ -3,20 +3,17 @@ using UnityEngine;
 namespace com.branevia.transitions
 {
 	/// <summary>
-	/// Tween engine entry points that the system controller calls.
+	/// Tween engine entry points that the system controller calls. No caller starts a tween, so
+	/// there is nothing to set up or to advance.
 	/// </summary>
 	public class UTween
 	{
-		protected static bool _initialized;
-
 		public static void Init()
 		{
-			_initialized = true;
 		}
 
 		public static void UpdateAll()
 		{
-			if(!_initialized) return;
 		}
 	}
 }
