@@ -12,6 +12,7 @@ namespace TubeRace.Tests
 	{
 		readonly WebApplication _server = Game.Serve();
 		readonly string _userFile = Path.GetTempFileName();
+		FacebookPage _page;
 
 		public FacebookTests()
 		{
@@ -28,7 +29,7 @@ namespace TubeRace.Tests
 		/// <summary>A new player process with the page's script; a late page misses the start-up status check.</summary>
 		TubeRaceInterface Start(bool withUser, bool pageLate = false)
 		{
-			FacebookPage page = new FacebookPage(withUser ? _userFile : null);
+			FacebookPage page = _page = new FacebookPage(withUser ? _userFile : null);
 			TubeRaceInterface gui = Game.Start(pageLate ? null : (Action)page.Attach);
 			if (pageLate) page.Attach();
 			Host.Wait();
@@ -58,6 +59,10 @@ namespace TubeRace.Tests
 			Assert.Equal(UserState.LoggedFacebook, WebserviceController.userState);
 			Assert.Equal("Rafa", WebserviceController.pilotName);
 			Assert.False(gui.rankingForm.visible);
+
+			WebserviceController.RegisterUserTime(80000, 25000, "saopaulo");
+			Host.Wait();
+			Assert.StartsWith("Nova melhor volta na pista São Paulo: 0' 25\" 0", _page.lastPost);
 		}
 
 		[Fact]
