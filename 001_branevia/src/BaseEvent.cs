@@ -19,10 +19,6 @@ public class BaseEvent
 	public object args;
 	public bool stopPropagation;
 
-	public BaseEvent()
-	{
-	}
-
 	public BaseEvent(object p_type, params object[] p_args)
 	{
 		type = p_type;

@@ -55,6 +55,14 @@ namespace TubeRace.Tests
 			return app;
 		}
 
+		/// <summary>From the main screen to the help screen: Jogar, OK on the vehicle, OK on São Paulo.</summary>
+		public static void ToHelp()
+		{
+			Host.Click(450, 200);
+			Host.Click(425, 210);
+			Host.Click(629, 388);
+		}
+
 		public static GUI.Drawn Drawn(string text)
 		{
 			return Engine.drawn.LastOrDefault(d => d.text == text && d.alpha > 0);

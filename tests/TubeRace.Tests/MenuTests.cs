@@ -92,9 +92,7 @@ namespace TubeRace.Tests
 		public void HelpOkShowsLoadingStopsMusicAndAsksForTheRace()
 		{
 			TubeRaceInterface gui = Game.Start();
-			Host.Click(450, 200);
-			Host.Click(425, 210);
-			Host.Click(629, 388);
+			Game.ToHelp();
 			Host.Key(KeyCode.Return);
 
 			Assert.True(gui.loading.visible);

@@ -17,9 +17,7 @@ namespace TubeRace.Tests
 		static TubeRaceGameController StartRace(TubeRaceInterface gui)
 		{
 			RaceScene.Register(2);
-			Host.Click(450, 200);
-			Host.Click(425, 210);
-			Host.Click(629, 388);
+			Game.ToHelp();
 			Host.Click(629, 388);
 			Host.Frames(2);
 			Assert.Equal(1, Application.loadedLevel);
