@@ -83,7 +83,7 @@ public class RankingFormScreen : ContainerObject
         _acceptGameNewsRadio.toggle = true;
 
         _acceptGameNewsLabel = new TextField();
-        _acceptGameNewsLabel.text = "Aceito receber not??cias sobre o jogo.";
+        _acceptGameNewsLabel.text = "Aceito receber notícias sobre o jogo.";
         _acceptGameNewsLabel.font = "title";
         _acceptGameNewsLabel.size = 12;
         _acceptGameNewsLabel.textColor = Color.white;
@@ -104,7 +104,7 @@ public class RankingFormScreen : ContainerObject
         _acceptBrandNewsRadio.toggle = true;
 
         _acceptBrandNewsLabel = new TextField();
-        _acceptBrandNewsLabel.text = "Aceito receber not??cias sobre a marca.";
+        _acceptBrandNewsLabel.text = "Aceito receber notícias sobre a marca.";
         _acceptBrandNewsLabel.font = "title";
         _acceptBrandNewsLabel.size = 12;
         _acceptBrandNewsLabel.textColor = Color.white;
