@@ -232,7 +232,7 @@ public class BasePod : MonoBehaviour {
     
     public void Reverse() {
         if (isMidAir) { return; }
-        if (speed > data.speedRearMax) { return; }
+        if (isReverse && speed > data.speedRearMax) { return; }
         // Backward thrust is 60% of forward thrust.
         _accelFlag = -0.6f;
     }
@@ -271,9 +271,10 @@ public class BasePod : MonoBehaviour {
 
         if (isTurbo) { _turboTime -= Time.fixedDeltaTime; }
 
-        // Extra downward pull only after the airborne delay, to bring the pod back to the track.
+        // Extra pull against the track normal only after the airborne delay, to bring the pod back
+        // to the track.
         if (isMidAir) {
-            _physic.AddForce(-Vector3.up, ForceMode.VelocityChange);
+            _physic.AddForce(-trackNormal, ForceMode.VelocityChange);
         }
         // Thrust along the track plane; flags are cleared right after, so input must be given
         // again every step.
@@ -303,13 +304,13 @@ public class BasePod : MonoBehaviour {
         
         _hull.material.staticFriction = _hull.material.dynamicFriction = 0 ;
 
-        // Removes a share of sideways slip each frame; grip plus extraGrip is clamped to 0..1,
-        // where 1 removes all slip.
-        velocity -= slipVector * Mathf.Clamp(data.grip + extraGrip, 0, 1);
+        // Removes a share of sideways slip per physics step, compounded over the frame's length;
+        // grip plus extraGrip is clamped to 0..1, where 1 removes all slip.
+        velocity -= slipVector * (1 - Mathf.Pow(1 - Mathf.Clamp(data.grip + extraGrip, 0, 1), Time.deltaTime / Time.fixedDeltaTime));
 
         // Eases the track normal toward the last measured contact normal to avoid sudden flips
         // between faces.
-        trackNormal = Vector3.Lerp(trackNormal, _currentTrackNormal, Time.fixedDeltaTime * 5).normalized;
+        trackNormal = Vector3.Lerp(trackNormal, _currentTrackNormal, Time.deltaTime * 5).normalized;
         MeshRenderer meshRenderer = mesh.transform.GetComponentInChildren<MeshRenderer>();
 
         if (meshRenderer != null) {
@@ -367,15 +368,13 @@ public class BasePod : MonoBehaviour {
 
 
     /// <summary>
-    /// Any contact ending clears extraForce, so the wall push lasts only while touching.
+    /// Any contact ending clears extraForce, so the wall push lasts only while touching. An ending
+    /// collision carries no contact points, so leaving the ground is told by the other collider.
     /// </summary>
     protected void OnCollisionExit(Collision p_data) {
         extraForce = Vector3.zero;
-        foreach (ContactPoint e in p_data.contacts) {
-            if (e.thisCollider.gameObject.layer == TubeRaceApplication.BODY_LAYER && e.otherCollider.gameObject.layer == TubeRaceApplication.GROUND_LAYER) {
-                isOverTrack = false;
-                break;
-            }
+        if (p_data.collider.gameObject.layer == TubeRaceApplication.GROUND_LAYER) {
+            isOverTrack = false;
         }
     }
 

@@ -81,10 +81,10 @@ public class Facebook : MonoBehaviour
 	{
 		receivedData += p_args + "\n";
 
-		var l_args = p_args.Split(new char[]{'('});
+		var l_args = p_args.Split(new char[]{'('}, 2);
 		if(l_args.Length!=2) return;
-		if(l_args[1].IndexOf(')')<0) return;
-		l_args[1] = l_args[1].Substring(0, l_args[1].IndexOf(')'));
+		if(l_args[1].LastIndexOf(')')<0) return;
+		l_args[1] = l_args[1].Substring(0, l_args[1].LastIndexOf(')'));
 		var l_params = l_args[1].Length>0 ? l_args[1].Split(new char[]{','}) : null;
 		int l_cast = -1;
 		switch(l_args[0])

@@ -1,5 +1,6 @@
 using UnityEngine;
 using com.branevia.ui.core;
+using Sprite = com.branevia.ui.core.Sprite;
 
 /// <summary>
 /// Shows the player's name and rank, with the user icon placed to the left of the name.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using com.branevia.ui.core;
 using com.branevia.ui.component;
+using Sprite = com.branevia.ui.core.Sprite;
 
 /// <summary>
 /// Full-screen popup that shows one message with a close button; it starts hidden and is shown only

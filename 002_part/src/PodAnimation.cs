@@ -22,7 +22,7 @@ public class PodAnimation : MonoBehaviour {
             // Assumes the pod on this object is a TubeRacePod.
             if ((pod as TubeRacePod).activeSpecial) {
                 // The idle special loop waits until the activation clip has finished.
-                if (!animatedObject.IsPlaying(activateSpecial.name) && idleSpecial != null) {
+                if ((activateSpecial == null || !animatedObject.IsPlaying(activateSpecial.name)) && idleSpecial != null) {
                     animatedObject.CrossFade(idleSpecial.name);
                 }
             } else if (pod.speed > 3) {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using com.branevia.ui.core;
 using com.branevia.ui.component;
+using Sprite = com.branevia.ui.core.Sprite;
 
 /// <summary>
 /// Sign-up form that collects a pilot name, an e-mail address and two news opt-ins. OK stays

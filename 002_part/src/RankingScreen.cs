@@ -235,8 +235,8 @@ public class RankingScreen : ContainerObject
                 break;
         }
 
-        // The handler is added on every call, and the shown code removes it only when the request
-        // fails.
+        // The handler is added once however often this runs, and removed when the request fails.
+        WebserviceController.onRankingReceived -= RankingReceived;
         WebserviceController.onRankingReceived += RankingReceived;
 
         RankingType type = RankingType.AllTime;

@@ -1,6 +1,7 @@
 using com.branevia.ui.core;
 using com.branevia.ui.component;
 using UnityEngine;
+using Sprite = com.branevia.ui.core.Sprite;
 
 /// <summary>
 /// Sign-up overlay, hidden until shown; it reports choices by dispatching InterfaceEventType.SELECT with a State
@@ -331,7 +332,8 @@ public class RegisterFormScreen:ContainerObject
 		AddChild(_cityField);
 	}
 	/// <summary>
-	/// Blocks OK and back while a request is pending; LoadComplete turns both back on.
+	/// Blocks OK and back while a request is pending; LoadComplete turns back on, OK only with the
+	/// terms toggle on.
 	/// </summary>
 	public void LoadStart()
 	{
@@ -341,9 +343,10 @@ public class RegisterFormScreen:ContainerObject
 
 	public void LoadComplete ()
 	{
-		// This also enables OK whether or not the terms toggle is on.
-		_voltarButton.mouseEnabled =_okButton.mouseEnabled = true;
-		_voltarButton.alpha = _okButton.alpha = 1;
+		_voltarButton.mouseEnabled = true;
+		_voltarButton.alpha = 1;
+		_okButton.alpha = _termRadio.toggle ? 1 : 0.5f;
+		_okButton.mouseEnabled = _termRadio.toggle;
 	}
 	protected override void OnUpdate ()
 	{

@@ -5,6 +5,7 @@ using com.branevia.ui.core;
 using UnityEngine;
 using Color = UnityEngine.Color;
 using Object = UnityEngine.Object;
+using Sprite = com.branevia.ui.core.Sprite;
 
 /// <summary>
 /// Terms-of-use overlay: scrollable text with a drag bar, plus vehicle hotspots that show a hover

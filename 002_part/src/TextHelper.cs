@@ -46,6 +46,6 @@ public class TextHelper : MonoBehaviour
 		l_timeDec = l_timeDec - (int)l_timeDec;
 		l_timeDec *= 1000;
 
-		return ((int)(p_time/1000)/60)+"\' "+((int)((p_time/1000) % 60))+"\" "+((int)l_timeDec);
+		return ((int)(p_time/1000)/60)+"\' "+((int)((p_time/1000) % 60))+"\" "+Mathf.RoundToInt(l_timeDec);
 	}
 }

@@ -34,7 +34,7 @@ public class TrackPathController : MonoBehaviour
 		for(int i=0; i<count; i++)
 		{
 			TrackWayPoint wp = transform.GetChild(i).gameObject.GetComponent<TrackWayPoint>();
-			if(wp == null) return;
+			if(wp == null) continue;
 			
 			wp.name = (wp.type == TrackWayPointType.LAP ? "lap" : "waypoint") + i;
 			

@@ -129,6 +129,7 @@ public class TrackWayPoint : MonoBehaviour {
 		
 		TrackWayPoint a = this;
 		TrackWayPoint b = this.GetTarget( 0 );
+		if (b == null) return 0;
 		
 		float c = 0;
 		float st = p_steps;

@@ -41,7 +41,7 @@ public class TubeRaceGameController : MonoBehaviour {
 		track = GetComponentInChildren<TrackController>();
 		vehicle = GetComponentInChildren<VehicleController>();
 		
-		if (TubeRaceApplication.instance != null) {			
+		if (TubeRaceApplication.instance != null && TubeRaceApplication.instance.gui != null) {			
 			hud = TubeRaceApplication.instance.gui.hud;
 		}
 		
@@ -238,9 +238,8 @@ public class TubeRaceGameController : MonoBehaviour {
 						_guiTexture.texture = superlatives[ 5 ];
 					
 					if (endGameDuration <= 1) {
-						// This is end minus its ceiling, which is always zero or negative, so the
-						// alpha ends up at or below 0.
-						_guiTextureColor.a = endGameDuration - Mathf.Ceil( endGameDuration );
+						// The last second left is the alpha, so the finish image fades out over it.
+						_guiTextureColor.a = endGameDuration;
 						_guiTexture.color = _guiTextureColor;
 					}
 					

@@ -19,8 +19,8 @@ public class TubeRacePod : BasePod {
     public float lapTime;
     public List<float> lapTimeList;
     public float specialRatio {
-        // Both outcomes are either 0 or specialDuration, never a ratio between 0 and 1.
-        get { return specialTime / data.specialDuration <= 0 ? 0 : data.specialDuration; }
+        // The share of the special's duration used so far, from 0 to 1.
+        get { return specialTime / data.specialDuration <= 0 ? 0 : specialTime / data.specialDuration; }
     }
 
     [SerializeField()]

@@ -7,6 +7,7 @@ using com.branevia.ui.core;
 using com.branevia.ui.component;
 
 using com.branevia.system;
+using Sprite = com.branevia.ui.core.Sprite;
 
 public class VehicleSelectScreen : CScreen, IUpdateable
 {

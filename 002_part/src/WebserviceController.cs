@@ -213,6 +213,7 @@ public class WebserviceController : MonoBehaviour
 			}
 			else
 			{
+				Facebook.onFriendsReceived -= OnFriendsReceived;
 				Facebook.onFriendsReceived += OnFriendsReceived;
 				Facebook.RequestUserFriends();
 			}

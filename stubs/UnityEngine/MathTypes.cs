@@ -14,6 +14,7 @@ namespace UnityEngine
 		public static float Cos(float v) { return (float)Math.Cos(v); }
 		public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
 		public static float Pow(float v, float p) { return (float)Math.Pow(v, p); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Round(float v) { return (float)Math.Round(v, MidpointRounding.ToEven); }
 		public static float Ceil(float v) { return (float)Math.Ceiling(v); }
 		public static float Max(float a, float b) { return a > b ? a : b; }

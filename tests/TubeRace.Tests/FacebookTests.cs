@@ -66,6 +66,15 @@ namespace TubeRace.Tests
 		}
 
 		[Fact]
+		public void AUserWhoseDataHoldsParenthesesReachesTheSignUpForm()
+		{
+			File.WriteAllText(_userFile, "{\"id\":\"100004\",\"name\":\"Ana (Aninha) Reis\",\"gender\":\"female\"}");
+			TubeRaceInterface gui = Start(true);
+			Assert.True(gui.rankingForm.visible);
+			Assert.Equal("Ana (Aninha) Reis", WebserviceController._fbUserData.name);
+		}
+
+		[Fact]
 		public void LoginFacebookButtonLogsAKnownUserIn()
 		{
 			SignUp();

@@ -1,4 +1,5 @@
 using System;
+using com.branevia.system;
 using Microsoft.AspNetCore.Builder;
 using Player;
 using UnityEngine;
@@ -97,6 +98,63 @@ namespace TubeRace.Tests
 			Host.Wait();
 			Assert.Equal(1, ranking.my_position);
 			Assert.Equal((int)(gui.screen.score.raceTime * 1000), ranking.my_time);
+			Assert.Empty(Engine.exceptions);
+		}
+
+		[Fact]
+		public void PodsBrakeLeaveTheGroundFallToTheTrackAndRunTheirSpecial()
+		{
+			TubeRaceInterface gui = Game.Start();
+			TubeRaceGameController game = StartRace(gui);
+			PodPlayerController player = game.vehicle.player;
+			player.isOverTrack = true;
+			Host.Frames(1);
+
+			// Reverse thrust brakes a pod going forward faster than its rear speed limit.
+			player.velocity = new Vector3(0, 0, 20);
+			player.Reverse();
+			Host.Frames(1);
+			Assert.True(player.velocity.z < 20);
+
+			// The ground contact ends with no contact points: the pod is airborne, and after the delay
+			// it is pulled against the track normal, here a wall's.
+			GameObject ground = new GameObject("ground") { layer = TubeRaceApplication.GROUND_LAYER };
+			player.SendMessage("OnCollisionExit", new Collision { collider = ground.AddComponent<SphereCollider>() });
+			Assert.False(player.isOverTrack);
+			RunUntil(() => player.isMidAir);
+			Reflection.SetValue(player, "_currentTrackNormal", Vector3.right);
+			player.trackNormal = Vector3.right;
+			player.velocity = Vector3.zero;
+			Host.Frames(1);
+			Assert.Equal(-1, player.velocity.x, 3);
+			Assert.Equal(0, player.velocity.y, 3);
+
+			// A pod with no activation clip plays its special's loop, and the special's ratio runs from 0 to 1.
+			PodAnimation animation = player.GetComponent<PodAnimation>();
+			animation.animatedObject = player.gameObject.AddComponent<Animation>();
+			animation.idle = new AnimationClip { name = "idle" };
+			animation.idleSpecial = new AnimationClip { name = "special" };
+			player.UseSpecial();
+			Host.Frames(75);
+			Assert.True(animation.animatedObject.IsPlaying("special"));
+			Assert.Equal(0.5f, player.specialRatio, 2);
+
+			// A dead-end waypoint has no curve ahead.
+			TrackWayPoint end = new GameObject("end").AddComponent<TrackWayPoint>();
+			end.target = new System.Collections.Generic.List<GameObject>();
+			Assert.Equal(0, end.GetCurvature(3));
+			Assert.Empty(Engine.exceptions);
+		}
+
+		[Fact]
+		public void TheRaceRunsWhenTheInterfaceWasNotReady()
+		{
+			Game.Start();
+			RaceScene.Register(2);
+			TubeRaceApplication.instance.gui = null;
+			Engine.LoadLevel(1);
+			TubeRaceGameController game = TubeRaceGameController.instance;
+			RunUntil(() => game.state == TubeRaceGameState.RACE);
 			Assert.Empty(Engine.exceptions);
 		}
 
