@@ -32,7 +32,7 @@ public class XMath {
 		float dotProd = Vector3.Dot(diff, lineDirection.normalized);
 		// Pythagoras: squared distance minus squared projection on the line; direction length does
 		// not matter.
-		return Mathf.Sqrt(diffMagnitude*diffMagnitude - dotProd*dotProd);
+		return Mathf.Sqrt(Mathf.Max(0, diffMagnitude*diffMagnitude - dotProd*dotProd));
 	}
 	
 	public static float PointSegmentDistance(Vector3 point, Vector3 start, Vector3 end) {
@@ -49,7 +49,7 @@ public class XMath {
 			return (point - end).magnitude;
 		else {
 			float diffMagnitude = diff.magnitude; 
-			return Mathf.Sqrt(diffMagnitude*diffMagnitude - dotProd*dotProd);
+			return Mathf.Sqrt(Mathf.Max(0, diffMagnitude*diffMagnitude - dotProd*dotProd));
 		}
 
 		

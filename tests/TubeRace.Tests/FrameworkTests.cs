@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -52,6 +53,11 @@ namespace TubeRace.Tests
 				NetSendListener listener = e => { if (e.type != NetSendEventType.PROGRESS) heard.Add(e.type + " " + e.text); };
 				WWWFormContainer query = new WWWFormContainer();
 				query.AddField("a", 1);
+				query.AddField("c", "Rio & São Paulo");
+				CultureInfo culture = CultureInfo.CurrentCulture;
+				CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
+				query.AddField("f", 1.5f);
+				CultureInfo.CurrentCulture = culture;
 				NetSend.GET(url + "get", query, listener);
 				Host.Wait();
 				WWWFormContainer form = new WWWFormContainer();
@@ -59,10 +65,12 @@ namespace TubeRace.Tests
 				NetSend.ConnectionDefault = url;
 				NetSend.POST(listener, form, "post");
 				Host.Wait();
+				NetSend.POST(listener);
+				Host.Wait();
 				NetSend.GET("http://127.0.0.1:1/", listener);
 				Host.Wait();
-				Assert.Equal(new[] { "COMPLETE GET /get?a=1 ", "COMPLETE POST /post b=dois" }, heard.Take(2));
-				Assert.StartsWith("ERROR", heard[2]);
+				Assert.Equal(new[] { "COMPLETE GET /get?a=1&c=Rio%20%26%20S%C3%A3o%20Paulo&f=1.5 ", "COMPLETE POST /post b=dois", "COMPLETE POST / \0" }, heard.Take(3));
+				Assert.StartsWith("ERROR", heard[3]);
 			}
 		}
 
@@ -77,11 +85,17 @@ namespace TubeRace.Tests
 				QueueLoader queue = new QueueLoader();
 				queue.Add(new ConnectionNode(url + "first", e => { if (e.type == NetSendEventType.COMPLETE) heard.Add(e.text); }, NetSendRequestType.GET));
 				queue.Add(new ConnectionNode(url + "second", e => { if (e.type == NetSendEventType.COMPLETE) heard.Add(e.text); }, NetSendRequestType.GET));
-				queue.OnComplete = () => heard.Add("done");
+				// The first completion reuses the loader for one more node.
+				queue.OnComplete = () =>
+				{
+					heard.Add("done");
+					if (heard.Count > 3) return;
+					queue.Add(new ConnectionNode(url + "third", e => { if (e.type == NetSendEventType.COMPLETE) heard.Add(e.text); }, NetSendRequestType.GET));
+					queue.Start();
+				};
 				queue.Start();
-				Host.Wait();
-				Host.Wait();
-				Assert.Equal(new[] { "GET /first ", "GET /second ", "done" }, heard);
+				for (int i = 0; i < 4; i++) Host.Wait();
+				Assert.Equal(new[] { "GET /first ", "GET /second ", "done", "GET /third ", "done" }, heard);
 			}
 		}
 
@@ -146,6 +160,7 @@ namespace TubeRace.Tests
 
 			Assert.Equal(5, XMath.XZDistance(new Vector3(0, 7, 0), new Vector3(3, -2, 4)), 4);
 			Assert.Equal(2, XMath.PointLineDistance(new Vector3(5, 2, 0), Vector3.zero, Vector3.right), 4);
+			Assert.Equal(0, XMath.PointLineDistance(new Vector3(26, 39, 0), Vector3.zero, new Vector3(2, 3, 0)));
 			Assert.Equal(5, XMath.PointSegmentDistance(new Vector3(13, 0, 3), Vector3.zero, new Vector3(9, 0, 0)), 4);
 		}
 
@@ -257,6 +272,38 @@ namespace TubeRace.Tests
 			Host.Drag(610, 145, 610, 245);
 			Host.Frames(60);
 			Assert.InRange(scroll.slider.ratio, 0.4f, 1);
+
+			// A press on the lowest part of the track, below the drag's travel, eases the drag to the bottom, where it rests.
+			Host.Click(610, 322);
+			Host.Frames(120);
+			changes.Clear();
+			Host.Frames(5);
+			Assert.Empty(changes);
+			Assert.Equal(1, scroll.slider.ratio, 3);
+
+			// A tab index outlives a frame in which its element is hidden.
+			button.tabIndex = 2;
+			button.visible = false;
+			Host.Frames(1);
+			button.visible = true;
+			Host.Frames(1);
+			Assert.Equal(2, button.tabIndex);
+		}
+
+		enum Icon { First, Second }
+
+		[Fact]
+		public void IconShowsTheChildOfItsIdAgain()
+		{
+			CIcon icon = new CIcon();
+			ContainerObject first = new ContainerObject(), second = new ContainerObject();
+			icon.AddChild(first);
+			icon.AddChild(second);
+			icon.id = Icon.First;
+			icon.id = Icon.Second;
+			icon.id = Icon.First;
+			Assert.True(first.visible);
+			Assert.False(second.visible);
 		}
 
 		[Fact]

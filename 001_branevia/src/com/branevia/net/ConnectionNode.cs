@@ -82,10 +82,10 @@ namespace com.branevia.net
 			timeEnd = DateTime.Now;
 			
 			if (!String.IsNullOrEmpty(_url)) {
-				_url.Trim();
+				_url = _url.Trim();
 				
 				if (!String.IsNullOrEmpty(_method)) {
-					_method.Trim();
+					_method = _method.Trim();
 					
 					// Joined with exactly one slash: "api/" or "api" plus "/x" or "x" all give
 					// "api/x".

@@ -70,9 +70,8 @@ namespace com.branevia.net {
 		}
 		
 		public static void POST(NetSendListener listener) {
-			// Unlike every other overload, this one registers the node without calling
-			// StartConnection.
 			ConnectionNode n = new ConnectionNode (ConnectionDefault, listener, NetSendRequestType.POST);
+			n.StartConnection();
 			Add(n);
 		}
 	

@@ -61,9 +61,9 @@ namespace com.branevia.net {
 			}
 			else {
 				// With an empty queue OnComplete fires right away, including when Start runs on a
-				// loader that has no nodes.
-				if (OnComplete != null) OnComplete.Invoke();
+				// loader that has no nodes; the loader stops first, so the handler may start it again.
 				_isRun = false;
+				if (OnComplete != null) OnComplete.Invoke();
 			}
 		}
 		
@@ -80,9 +80,8 @@ namespace com.branevia.net {
 		public static void Update() {
 			for (int i = 0; i < list.Count; i++) {
 				list[i].Refresh();
-				// RemoveAt without stepping i back skips the loader that moves into slot i until
-				// the next frame.
-				if (!list[i].IsRun) list.RemoveAt(i);
+				// Stepping i back lets the loader that moves into slot i run this frame too.
+				if (!list[i].IsRun) list.RemoveAt(i--);
 			}
 		}
 		public void Refresh() {

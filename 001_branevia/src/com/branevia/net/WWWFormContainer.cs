@@ -21,8 +21,8 @@ namespace com.branevia.net {
 			data.Add(fieldName, value.ToString());
 		}
 		public void AddField(string fieldName, float value) {
-			// float.ToString uses the current culture, so the decimal separator may be a comma.
-			data.Add(fieldName, value.ToString());
+			// The invariant culture keeps the decimal separator a point on every device.
+			data.Add(fieldName, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 		public void AddField(string fieldName, string value) {
 			data.Add(fieldName, value);
@@ -52,10 +52,10 @@ namespace com.branevia.net {
 		/* =============== */
 		public WWWForm POSTForm() {
 			foreach(KeyValuePair<string, string> v in data) {
-				// The text fields are added to the same form on every call, so a second call
-				// doubles them.
 				form.AddField(v.Key, v.Value);
 			}
+			// The text fields now stand in the form, so a second call does not add them again.
+			data.Clear();
 			
 			return form; 
 		}
@@ -64,8 +64,8 @@ namespace com.branevia.net {
 			string str ="";
 			
 			foreach(KeyValuePair<string, string> v in data) {
-				// Values are not URL-escaped; for example a=1 and b=2 produce "a=1&b=2".
-				str += v.Key + "=" + v.Value + "&";
+				// Names and values are URL-escaped; for example a=1 and b="x y" produce "a=1&b=x%20y".
+				str += System.Uri.EscapeDataString(v.Key) + "=" + System.Uri.EscapeDataString(v.Value) + "&";
 			}
 			
 			// Removes the trailing "&" and leaves an empty string unchanged.

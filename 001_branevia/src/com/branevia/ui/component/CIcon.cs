@@ -15,12 +15,12 @@ namespace com.branevia.ui.component {
 
 				DisplayObject next = GetChildAt( id );
 
-				// The previous icon is hidden, but nothing here makes the new one visible.
+				// The previous icon is hidden and the new one shown.
 				if( _icon != null ) _icon.visible = false;
 				_icon = next;
 
 				if( _icon != null ) {
-
+					_icon.visible = true;
 				}
 			}
 		}

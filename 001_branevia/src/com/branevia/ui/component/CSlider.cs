@@ -71,6 +71,8 @@ namespace com.branevia.ui.component {
 			// While held, the target follows the mouse, minus the point where the drag was
 			// grabbed.
 			if( _isDown ) _nextY = mouseY - _offsetY;
+			// The target is kept within the travel range, so the drag can reach it and stop.
+			_nextY = Mathf.Clamp( _nextY, 0, _track.height - _drag.height );
 
 			float diff = _nextY - _drag.y;
 

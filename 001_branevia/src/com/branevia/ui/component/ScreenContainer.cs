@@ -37,6 +37,7 @@ namespace com.branevia.ui.component {
 		public void RemoveScreen(System.Enum p_id) {
 			if( !_table.ContainsKey( p_id ) ) return;
 
+			if( _current == _table[ p_id ] ) _current = null;
 			RemoveChild( _table[ p_id ] );
 			_table[ p_id ].id = null;
 			_table.Remove( p_id );

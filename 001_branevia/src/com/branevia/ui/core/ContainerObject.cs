@@ -169,7 +169,7 @@ namespace com.branevia.ui.core {
 			if( _hierarchy.Count <= 0 ) return;
 			
 			// Seeds the rect inverted so the first ExpandRect call takes the first child's rect.
-			_bounds = new Rect( 99999, 99999, -99999, -99999 );
+			_bounds = new Rect() { xMin = 99999, yMin = 99999, xMax = -99999, yMax = -99999 };
 
 			for( int i1 = 0; i1 < numChildren; i1++ ) {
 				DisplayObject child = _hierarchy[ i1 ];

@@ -214,8 +214,9 @@ namespace com.branevia.ui.core
 		protected override void PushState()
 		{
 			base.PushState();
-			// Hidden or parentless elements lose their tab slot (-1) for this frame.
-			_tabIndex = parent == null ? -1 : (_displayState.isVisible ? _tabIndex : -1);
+			// Hidden or parentless elements lose their tab slot (-1) for this frame; the tab index
+			// set on them stays.
+			_tabSlot = parent == null ? -1 : (_displayState.isVisible ? _tabIndex : -1);
 
 			_interactionStack.Add(_interactionState);
 			_mouseEnabledState = _interactionState.mouseEnabled;
@@ -500,6 +501,7 @@ namespace com.branevia.ui.core
 		}
 
 		protected int _tabIndex;
+		protected int _tabSlot;
 
 		public int tabIndex
 		{

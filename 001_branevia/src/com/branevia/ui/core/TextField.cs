@@ -129,7 +129,7 @@ namespace com.branevia.ui.core
 				_textfieldState.Reset();
 			}
 			GUI.skin.settings.cursorColor = _textfieldState.cursorColor;
-			GUI.skin.settings.cursorFlashSpeed = _cursorFlashSpeed;
+			GUI.skin.settings.cursorFlashSpeed = _textfieldState.cursorFlashSpeed;
 			GUI.skin.settings.selectionColor = _textfieldState.selectionColor;
 		}
 
