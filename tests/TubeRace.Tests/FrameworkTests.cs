@@ -82,15 +82,16 @@ namespace TubeRace.Tests
 			using (HttpListener server = Echo(out url))
 			{
 				var heard = new List<string>();
+				NetSendListener complete = e => { if (e.type == NetSendEventType.COMPLETE) heard.Add(e.text); };
 				QueueLoader queue = new QueueLoader();
-				queue.Add(new ConnectionNode(url + "first", e => { if (e.type == NetSendEventType.COMPLETE) heard.Add(e.text); }, NetSendRequestType.GET));
-				queue.Add(new ConnectionNode(url + "second", e => { if (e.type == NetSendEventType.COMPLETE) heard.Add(e.text); }, NetSendRequestType.GET));
+				queue.Add(new ConnectionNode(url + "first", complete, NetSendRequestType.GET));
+				queue.Add(new ConnectionNode(url + "second", complete, NetSendRequestType.GET));
 				// The first completion reuses the loader for one more node.
 				queue.OnComplete = () =>
 				{
 					heard.Add("done");
 					if (heard.Count > 3) return;
-					queue.Add(new ConnectionNode(url + "third", e => { if (e.type == NetSendEventType.COMPLETE) heard.Add(e.text); }, NetSendRequestType.GET));
+					queue.Add(new ConnectionNode(url + "third", complete, NetSendRequestType.GET));
 					queue.Start();
 				};
 				queue.Start();
