@@ -8,7 +8,7 @@ namespace com.branevia.ui.component {
 			get { return _toggle; }
 			set {
 				_toggle = value;
-				// Reapplies the current state so OnState can add or clear SELECTED.
+				// Reapplies the current state so OnState can add or clear TOGGLE.
 				state = (InputState) _state;
 			}
 		}
@@ -26,7 +26,7 @@ namespace com.branevia.ui.component {
 		{
 			InputState state = (InputState) p_state;
 
-			// A disabled toggle never shows SELECTED, even while toggled.
+			// A disabled toggle never shows TOGGLE, even while toggled.
 			state = ( _enabled ? _toggle : false ) ? state | InputState.TOGGLE : state & ~InputState.TOGGLE;
 
 			return state;

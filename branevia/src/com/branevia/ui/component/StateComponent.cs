@@ -34,7 +34,7 @@ namespace com.branevia.ui.component {
 				if( !_table.ContainsKey( value ) ) return;
 
 				System.Enum old = _state;
-				// OnState may rewrite the value it is given, as CToggle does with the SELECTED
+				// OnState may rewrite the value it is given, as CToggle does with the TOGGLE
 				// flag.
 				_state = OnState( value );
 
