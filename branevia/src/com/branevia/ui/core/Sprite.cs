@@ -74,22 +74,20 @@ namespace com.branevia.ui.core
 			// texture and a name.
 			if(p_data == null) p_data = UILibrary.ERROR;
 			if(p_data.data.texture == null) p_data = UILibrary.ERROR;
-			
-			ShapeFile style = p_data;
-			
-			name = style.data.texture.name;
-			px = style.transform.pivot.x;
-			py = style.transform.pivot.y;
-			x = style.transform.position.x;
-			y = style.transform.position.y;
-			rotation = style.transform.rotation;
-			sx = style.transform.scale.x;
-			sy = style.transform.scale.y;
-			width = style.transform.size.x;
-			height = style.transform.size.y;
-			_style.normal.background = style.data.texture;
-			reference = style.transform.reference;
-			scale9Grid = style.data.guide;
+
+			name = p_data.data.texture.name;
+			px = p_data.transform.pivot.x;
+			py = p_data.transform.pivot.y;
+			x = p_data.transform.position.x;
+			y = p_data.transform.position.y;
+			rotation = p_data.transform.rotation;
+			sx = p_data.transform.scale.x;
+			sy = p_data.transform.scale.y;
+			width = p_data.transform.size.x;
+			height = p_data.transform.size.y;
+			_style.normal.background = p_data.data.texture;
+			reference = p_data.transform.reference;
+			scale9Grid = p_data.data.guide;
 		}
 
 		/// <summary>
