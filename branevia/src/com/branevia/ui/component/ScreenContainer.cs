@@ -57,16 +57,13 @@ namespace com.branevia.ui.component {
 			// Only screens somewhere inside this container can be called.
 			if( !Contains( p_target ) ) return;
 
-			CScreen target = p_target;
-			if( target == null ) return;
-
 			if( current != null ) {
-				current.Change( target );
+				current.Change( p_target );
 				// The current screen switches immediately, even though the old one is still
 				// hiding.
-				_current = target;
+				_current = p_target;
 			} else {
-				_current = target;
+				_current = p_target;
 				// The first call has nothing to hide, so it opens directly.
 				_current.ScreenOpen();
 				_current.ScreenShow();

@@ -133,7 +133,7 @@ namespace com.branevia.ui.core {
 			// Walks up from the child, so this is true for any descendant, not only direct
 			// children, and false for the container itself.
 			for( DisplayObject parent = p_child.parent; parent != null; parent = parent.parent ) {
-				if( (object) parent == (object) this ) return true;
+				if( parent == this ) return true;
 			}
 
 			return false;
