@@ -74,7 +74,7 @@ namespace com.branevia.ui.core
 				get
 				{
 					DisplayObjectState s;
-					float sw = (float)Screen.width, sh = (float)Screen.height;
+					float sw = Screen.width, sh = Screen.height;
 
 					s.world    = Matrix4x4.identity;
 					s.render   = Matrix4x4.identity;
@@ -252,13 +252,13 @@ namespace com.branevia.ui.core
 			get { return _ysin; }
 			// Stores only the sine of the angle, negated degrees to radians; the getter returns
 			// that sine, not the angle. Setting rotation afterwards overwrites both skews.
-			set { _ysin = Mathf.Sin(value*-0.017453292f); }
+			set { _ysin = Mathf.Sin(value*-Mathf.Deg2Rad); }
 		}
 
 		public float sky
 		{
 			get { return _xsin; }
-			set { _xsin = Mathf.Sin(value*-0.017453292f); }
+			set { _xsin = Mathf.Sin(value*-Mathf.Deg2Rad); }
 		}
 		
 		public void Transform(float p_px, float p_py, float p_x, float p_y, float p_rotation, float p_sx, float p_sy, ReferenceFlag p_reference)
@@ -299,9 +299,9 @@ namespace com.branevia.ui.core
 			{ 
 				_rotation = value;
 
-				// Angle is negated and converted from degrees to radians (0.017453292 = pi/180);
+				// Angle is negated and converted from degrees to radians;
 				// both sines start equal so there is no skew until skx or sky is set.
-				_cos  = Mathf.Cos(value = (value*-0.017453292f));
+				_cos  = Mathf.Cos(value = (value*-Mathf.Deg2Rad));
 				_xsin = _ysin = Mathf.Sin(value);
 			}
 		}
