@@ -382,22 +382,23 @@ namespace com.branevia.ui.core
 		protected string _focusName;
 
 		/// <summary>
-		/// Steps one key per frame from its current state; o is "pointer over and topmost", d is
-		/// "key down". One-frame states such as OVER, CLICK and OUT advance on the next call.
+		/// Steps one key per frame from its current state; p_over is "pointer over and topmost",
+		/// p_down is "key down". One-frame states such as OVER, CLICK and OUT advance on the next
+		/// call.
 		/// </summary>
-		private InternalInputState FSM(KeyCode kc, InternalInputState current, bool o, bool d, ref float lc, ref int cc, float mct)
+		private InternalInputState FSM(KeyCode kc, InternalInputState current, bool p_over, bool p_down, ref float p_lastClick, ref int p_clickCount, float p_multiClickTime)
 		{
 			switch(current)
 			{
 				case InternalInputState.IDLE:
 					// A key already down on arrival goes into the drag branch instead of raising
 					// DOWN.
-					if(d)
+					if(p_down)
 					{
 						return InternalInputState.D_IDLE;
 					}
 					else
-					if(o)
+					if(p_over)
 					{
 						OnInput(kc, InputState.OVER);
 						return InternalInputState.OVER;
@@ -406,13 +407,13 @@ namespace com.branevia.ui.core
 				case InternalInputState.OVER:
 					return InternalInputState.STAY;
 				case InternalInputState.STAY:
-					if(!o)
+					if(!p_over)
 					{
 						OnInput(kc, InputState.OUT);
 						return InternalInputState.OUT;
 					}
 					else
-					if(d)
+					if(p_down)
 					{
 						OnInput(kc, InputState.DOWN);
 						return InternalInputState.DOWN;
@@ -425,26 +426,26 @@ namespace com.branevia.ui.core
 				case InternalInputState.OUT:
 					return InternalInputState.IDLE;
 				case InternalInputState.H_STAY:
-					if(!o)
+					if(!p_over)
 					{
 						OnInput(kc, InputState.UP);
 						OnInput(kc, InputState.OUT);
 						return InternalInputState.H_OUT;
 					}
 					else
-					if(!d)
+					if(!p_down)
 					{
-						// Presses released within mct seconds of the first click of a series add
-						// to the count; the series start time is only reset when the gap is
-						// exceeded, so the window is measured from that first click.
-						if(Time.realtimeSinceStartup - lc <= mct)
+						// Presses released within p_multiClickTime seconds of the first click of a
+						// series add to the count; the series start time is only reset when the gap
+						// is exceeded, so the window is measured from that first click.
+						if(Time.realtimeSinceStartup - p_lastClick <= p_multiClickTime)
 						{
-							cc += 1;
+							p_clickCount += 1;
 						}
 						else
 						{
-							cc = 1;
-							lc = Time.realtimeSinceStartup;
+							p_clickCount = 1;
+							p_lastClick = Time.realtimeSinceStartup;
 						}
 						OnInput(kc, InputState.UP);
 						OnInput(kc, InputState.CLICK);
@@ -462,12 +463,12 @@ namespace com.branevia.ui.core
 
 				/* DRAG */
 				case InternalInputState.D_IDLE:
-					if(!d)
+					if(!p_down)
 					{
 						return InternalInputState.IDLE;
 					}
 					else
-					if(o)
+					if(p_over)
 					{
 						OnInput(kc, InputState.OVER);
 						return InternalInputState.D_OVER;
@@ -477,13 +478,13 @@ namespace com.branevia.ui.core
 					OnInput(kc, InputState.STAY);
 					return InternalInputState.D_STAY;
 				case InternalInputState.D_STAY:
-					if(!d)
+					if(!p_down)
 					{
 						OnInput(kc, InputState.UP);
 						return InternalInputState.D_UP;
 					}
 					else
-					if(!o)
+					if(!p_over)
 					{
 						OnInput(kc, InputState.OUT);
 						// Leaving while dragging reuses OUT, which returns to IDLE next frame even
