@@ -15,13 +15,13 @@ namespace com.branevia.ui.component {
 				__styleFile = value;
 			}
 		}
-		private UIComponentData ___styleData;
+		private UIComponentData __styleData;
 		protected virtual UIComponentData _styleData {
 			get {
-				return ___styleData; 
+				return __styleData; 
 			}
 			set {
-				___styleData = value;
+				__styleData = value;
 			}
 		}
 
