@@ -41,11 +41,10 @@ namespace com.branevia.net {
 			// Round-trips the string through the encoding, so characters it cannot represent come
 			// back replaced.
 			byte[] buffer = e.GetBytes(str);
-			char[] buffer1 = new char[e.GetCharCount (buffer, 0, buffer.Length)];
-			e.GetChars (buffer, 0, buffer.Length, buffer1, 0);
-			string send_str = new string (buffer1); 
+			char[] chars = new char[e.GetCharCount (buffer, 0, buffer.Length)];
+			e.GetChars (buffer, 0, buffer.Length, chars, 0);
 			
-			return send_str;
+			return new string (chars);
 		}
 		/* =============== */
 		/* = Retorno WWW = */
