@@ -1,5 +1,5 @@
 // Stand-in for the engine player's part: level 0, the menu scene that the editor made, built from
-// the project's real classes and the data in 002_part/data (UI libraries, font packs, texts, terms).
+// the project's real classes and the data in game/data (UI libraries, font packs, texts, terms).
 using System;
 using System.Collections.Generic;
 using System.IO;
