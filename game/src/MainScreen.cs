@@ -1,5 +1,5 @@
 /// <summary>
-/// Main menu screen. Each button is told apart by its name, and a click is turned into a COMMAND
+/// Main menu screen. Each button is told apart by its name, and a click is turned into a SELECT
 /// event that carries a State value; the screen itself never switches screens.
 /// </summary>
 public class MainScreen : com.branevia.ui.component.CScreen {
@@ -73,7 +73,7 @@ public class MainScreen : com.branevia.ui.component.CScreen {
 
     protected void OnButtonClick(BaseEvent p_event)
     {
-        // This assumes every ON_CLICK event reaching the screen is an InterfaceEvent. Any other
+        // This assumes every MOUSE_CLICK event reaching the screen is an InterfaceEvent. Any other
         // event type gives a null l_event and throws on target.
         InterfaceEvent l_event = p_event as InterfaceEvent;
         switch (l_event.target.name)

@@ -298,7 +298,7 @@ public class RegisterFormScreen:ContainerObject
 		// The state field takes two characters; both password fields take at most ten.
 		_stateField.maxChar = 2;
 		_passField.maxChar = _passconfirmField.maxChar = 10;
-		// The password fields are set apart from the NORMAL assignment above so their input is
+		// The password fields are set apart from the INPUT assignment above so their input is
 		// masked.
 		_passField.type = _passconfirmField.type = TextFieldType.PASSWORD;
 

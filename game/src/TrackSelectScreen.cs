@@ -5,7 +5,7 @@ using com.branevia.ui.core;
 
 /// <summary>
 /// Track selection screen. It drives the OK state from the 3D carousel and dispatches OK or VOLTAR
-/// as CUSTOM_3.
+/// as SELECT.
 /// </summary>
 public class TrackSelectScreen : CScreen, IUpdateable
 {

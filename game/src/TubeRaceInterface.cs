@@ -5,8 +5,8 @@ using com.branevia.ui.component;
 using LitJson;
 
 /// <summary>
-/// Root view of the game UI. It builds every screen once, routes their CLICK events and
-/// re-dispatches game-level actions as CLICK events carrying a State value.
+/// Root view of the game UI. It builds every screen once, routes their SELECT events and
+/// re-dispatches game-level actions as SELECT events carrying a State value.
 /// </summary>
 public class TubeRaceInterface : ContainerObject {
 	
