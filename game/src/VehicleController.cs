@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Sort order: more laps come first. With equal laps, the smaller remaining distance to the lap
 /// line comes first.
 /// </summary>
-public class VehicleComporarer : System.Collections.Generic.IComparer<TubeRacePod> {
+public class VehicleComparer : System.Collections.Generic.IComparer<TubeRacePod> {
 	public int Compare (TubeRacePod a, TubeRacePod b) {
 		
 		if (a.lap > b.lap) return -1;
@@ -30,7 +30,7 @@ public class VehicleController : MonoBehaviour {
 	public TubeRaceGameController game;
 	public PodPlayerController player;
 	
-	protected VehicleComporarer _vehicleSort;
+	protected VehicleComparer _vehicleSort;
 	protected float _sortTimer;
 	
 	public GameObject[] cars1;
@@ -80,7 +80,7 @@ public class VehicleController : MonoBehaviour {
 		// This relies on TubeRaceApplication.instance existing, unlike the game controller, which
 		// checks it for null.
 		game = TubeRaceGameController.instance;
-		_vehicleSort = new VehicleComporarer();
+		_vehicleSort = new VehicleComparer();
 		car = new List<TubeRacePod>();
 		place = new List<TubeRacePod>();
 		TubeRacePod[] c = GetComponentsInChildren<TubeRacePod>();
