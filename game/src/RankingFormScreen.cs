@@ -13,7 +13,7 @@ public class RankingFormScreen : ContainerObject
     protected Sprite _form;
 
     protected TextField _usernameField;
-    protected TextField _passwordField;
+    protected TextField _emailField;
 
     protected CToggle _acceptGameNewsRadio;
     protected CToggle _acceptBrandNewsRadio;
@@ -59,13 +59,13 @@ public class RankingFormScreen : ContainerObject
         _usernameField.selectionColor = Color.black;
         _usernameField.text = string.Empty;
 
-        _passwordField = new TextField("ui.component.form_input");
-        _passwordField.x = 331;
-        _passwordField.y = 310;
-        _passwordField.cursorColor = Color.black;
-        _passwordField.selectionColor = Color.black;
-        _passwordField.type = TextFieldType.INPUT;
-        _passwordField.width = 266;
+        _emailField = new TextField("ui.component.form_input");
+        _emailField.x = 331;
+        _emailField.y = 310;
+        _emailField.cursorColor = Color.black;
+        _emailField.selectionColor = Color.black;
+        _emailField.type = TextFieldType.INPUT;
+        _emailField.width = 266;
 
         _voltarButton = new CInteractive();
         _voltarButton.name = "voltar";
@@ -158,7 +158,7 @@ public class RankingFormScreen : ContainerObject
         AddChild(_form);
         AddChild(_okButton);
         AddChild(_usernameField);
-        AddChild(_passwordField);
+        AddChild(_emailField);
         AddChild(_voltarButton);
 
         AddChild(_acceptBrandNewsRadio);
@@ -182,15 +182,11 @@ public class RankingFormScreen : ContainerObject
         }
     }
 
-    /// <summary>
-    /// The e-mail is read from the field named _passwordField, which is configured as a plain
-    /// Username-type input.
-    /// </summary>
     public string email
     {
         get
         {
-            return _passwordField.text;
+            return _emailField.text;
         }
     }
 
