@@ -11,7 +11,7 @@ using com.branevia.system;
 public class HelpScreen : CScreen, IUpdateable
 {
     protected Shape _background;
-    protected Shape _bcg;
+    protected Shape _mainBackground;
     protected CInteractive _okButton;
     protected CInteractive _voltarButton;
 
@@ -20,9 +20,9 @@ public class HelpScreen : CScreen, IUpdateable
         _background = new Shape("ui.screen.help.background");
         _background.mouseEnabled = false;
 
-        // _bcg is created but never added as a child, so it is never drawn.
-        _bcg = new Shape("ui.screen.main.background");
-        _bcg.mouseEnabled = false;
+        // _mainBackground is created but never added as a child, so it is never drawn.
+        _mainBackground = new Shape("ui.screen.main.background");
+        _mainBackground.mouseEnabled = false;
         
         _okButton = new CInteractive();
         _okButton.name = "ok";

@@ -16,7 +16,7 @@ public class TrackSelectScreen : CScreen, IUpdateable
     }
 
     protected Shape _background;
-    protected Shape _bcg;
+    protected Shape _mainBackground;
 
     protected CInteractive _okButton;
     protected CInteractive _voltarButton;
@@ -25,8 +25,8 @@ public class TrackSelectScreen : CScreen, IUpdateable
     {
         _background = new Shape("ui.screen.track.background");
         _background.mouseEnabled = false;
-        _bcg = new Shape("ui.screen.main.background");
-        _bcg.mouseEnabled = false;
+        _mainBackground = new Shape("ui.screen.main.background");
+        _mainBackground.mouseEnabled = false;
   
 
         _okButton = new CInteractive()
