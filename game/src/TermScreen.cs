@@ -104,23 +104,20 @@ public class TermScreen : ContainerObject
 		
 		visible = false;
 		
-		DisplayObject track;
-		ContainerObject slider;
-
 		// The track is added to the pane, and the drag handle is added to the track, so the
 		// handle's y and the parent's mouseY are both in track space.
-		track = slider = new Sprite("ui.screen.term.slider_track");
+		Sprite track = new Sprite("ui.screen.term.slider_track");
 		track.x = 338;
 		track.y = 20;
 		track.height = 310;
 		
 		_pane.AddChild( track );
 		
-		track = _drag = new Shape("ui.screen.term.slider_drag");
-		track.y = 0;
+		_drag = new Shape("ui.screen.term.slider_drag");
+		_drag.y = 0;
 		_isDrag = false;
 		
-		slider.AddChild( track );
+		track.AddChild( _drag );
 		
 		AddChild (_detailBackground);
 		
@@ -183,7 +180,7 @@ public class TermScreen : ContainerObject
 
 		// Mouse-up is heard on the stage so a drag ends even when the pointer is released off the
 		// handle.
-		track.AddListener(InterfaceEventType.MOUSE_DOWN, OnSliderMouse);
+		_drag.AddListener(InterfaceEventType.MOUSE_DOWN, OnSliderMouse);
 		stage.AddListener(InterfaceEventType.MOUSE_UP, OnSliderMouse);
 		
 		AddListener( InterfaceEventType.MOUSE_CLICK, OnButtonClick );
