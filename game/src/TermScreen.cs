@@ -32,8 +32,8 @@ public class TermScreen : ContainerObject
 	protected CSlider _slider;
 	protected Shape _drag;
 	
-	protected Shape _detailJet;
 	protected Shape _detailOss;
+	protected Shape _detailJet;
 	protected Shape _detailZomax;
 	protected Shape _detailTip;
 
@@ -121,24 +121,23 @@ public class TermScreen : ContainerObject
 		
 		AddChild (_detailBackground);
 		
-		_detailJet = new Shape("ui.gizmo.pixel");
-		_detailJet.width = 92;
-		_detailJet.height = 55;
-		_detailJet.x = 78;
-		_detailJet.y = 196;
-        _detailJet.alpha = 0;
-		// The hotspot names are crossed with their fields. OnDetailMouse and OnButtonClick switch
-		// on these names, so renaming one changes which tip position and which info panel it
-		// triggers.
-		_detailJet.name = "detail_oss";
-		
 		_detailOss = new Shape("ui.gizmo.pixel");
 		_detailOss.width = 92;
 		_detailOss.height = 55;
-		_detailOss.x = 155;
-		_detailOss.y = 258;
+		_detailOss.x = 78;
+		_detailOss.y = 196;
         _detailOss.alpha = 0;
-		_detailOss.name = "detail_jet";
+		// OnDetailMouse and OnButtonClick switch on these names, so renaming one changes which tip
+		// position and which info panel it triggers.
+		_detailOss.name = "detail_oss";
+		
+		_detailJet = new Shape("ui.gizmo.pixel");
+		_detailJet.width = 92;
+		_detailJet.height = 55;
+		_detailJet.x = 155;
+		_detailJet.y = 258;
+        _detailJet.alpha = 0;
+		_detailJet.name = "detail_jet";
 		
 		_detailZomax = new Shape("ui.gizmo.pixel");
 		_detailZomax.width = 92;
@@ -153,8 +152,8 @@ public class TermScreen : ContainerObject
 		
 		_detailBackground.AddChild (_detailTip);
 		
-		_detailBackground.AddChild (_detailJet);
 		_detailBackground.AddChild (_detailOss);
+		_detailBackground.AddChild (_detailJet);
 		_detailBackground.AddChild (_detailZomax);
 
         _infoJet = new Shape("ui.screen.vehicle.detail_jet");
