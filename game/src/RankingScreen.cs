@@ -325,8 +325,8 @@ public class RankingScreen : ContainerObject
         string position = p_position <= 0 ? "- " : (p_position.ToString() + ". ");
 
         _timeEntry[p_id].text = FormatTime(p_time);
-        // Mode value 0 also shows the real name before the pilot name.
-        entry.text = (isLast ? position : string.Empty) + ((int)mode == 0 ? p_name + " - " : string.Empty) + p_nickname;
+        // The friends mode also shows the real name before the pilot name.
+        entry.text = (isLast ? position : string.Empty) + (mode == RankingScreenMode.AMIGO ? p_name + " - " : string.Empty) + p_nickname;
     }
 
     /// <summary>

@@ -179,11 +179,11 @@ public class VehicleSelectScreen : CScreen, IUpdateable
 		_iconTubeoss.visible = model == TubeRacePodModel.TUBE_OSS;
 		_iconZomax.visible = model == TubeRacePodModel.ZOMAX;
 		
-		_thumbTubejet.alpha = (int)model == 0 ? 1 : .5f;
+		_thumbTubejet.alpha = model == TubeRacePodModel.TUBE_JET ? 1 : .5f;
 		_thumbTubeoss.alpha = model == TubeRacePodModel.TUBE_OSS ? 1 : .5f;
 		_thumbZomax.alpha = model == TubeRacePodModel.ZOMAX ? 1 : .5f;
 		
-		_thumbTubejet.sx = _thumbTubejet.sy = (int)model == 0 ? .55f : .4f;
+		_thumbTubejet.sx = _thumbTubejet.sy = model == TubeRacePodModel.TUBE_JET ? .55f : .4f;
 		_thumbTubeoss.sx = _thumbTubeoss.sy = model == TubeRacePodModel.TUBE_OSS ? .55f : .4f;
 		_thumbZomax.sx = _thumbZomax.sy = model == TubeRacePodModel.ZOMAX ? .55f : .4f;
 
@@ -236,18 +236,18 @@ public class VehicleSelectScreen : CScreen, IUpdateable
 			ShowDetail();
 		break;
 		case "thumb_tubejet":
-			if((int)model == 0) break;
+			if(model == TubeRacePodModel.TUBE_JET) break;
 			if(model == TubeRacePodModel.TUBE_OSS) PrevCar();
 			if(model == TubeRacePodModel.ZOMAX) NextCar();
 		break;
 		case "thumb_tubeoss":
 			if(model == TubeRacePodModel.TUBE_OSS) break;
 			if(model == TubeRacePodModel.ZOMAX) PrevCar();
-			if((int)model == 0) NextCar();
+			if(model == TubeRacePodModel.TUBE_JET) NextCar();
 		break;
 		case "thumb_zomax":
 			if(model == TubeRacePodModel.ZOMAX) break;
-			if((int)model == 0) PrevCar();
+			if(model == TubeRacePodModel.TUBE_JET) PrevCar();
 			if(model == TubeRacePodModel.TUBE_OSS) NextCar(); 
 		break;
 		case "voltar":
@@ -274,15 +274,15 @@ public class VehicleSelectScreen : CScreen, IUpdateable
 	protected void ShowDetail()
 	{
 		_voltarButton.visible = true;
-		switch((int)model)
+		switch(model)
 		{
-		case 0:
+		case TubeRacePodModel.TUBE_JET:
 			_detailTubejet.visible = true;
 			break;
-		case 1:
+		case TubeRacePodModel.TUBE_OSS:
 			_detailTubeoss.visible = true;
 			break;
-		case 2:
+		case TubeRacePodModel.ZOMAX:
 			_detailZomax.visible = true;
 			break;
 		}
