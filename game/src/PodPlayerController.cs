@@ -55,8 +55,7 @@ public class PodPlayerController : TubeRacePod
 	
 	protected override void FixedUpdate()
 	{
-		TubeRaceGameState s = game.state;
-		switch(s)
+		switch(game.state)
 		{
 			case TubeRaceGameState.RACE:
 				InputUpdate();

@@ -221,8 +221,7 @@ public class RankingScreen : ContainerObject
     {
         ClearEntry();
 
-        UserState userState = WebserviceController.userState;
-        switch(userState)
+        switch(WebserviceController.userState)
         {
             case UserState.LoggedFacebook:
                 _amigoButton.alpha = 1;

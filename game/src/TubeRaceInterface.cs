@@ -510,7 +510,6 @@ public class TubeRaceInterface : ContainerObject {
 
 			case VehicleSelectScreen.State.CHANGE_CAR:
 
-				TubeRacePodModel val = screen.vehicle.model;
 				// args[1] is passed on unchanged to the listener of this interface.
 				Dispatch(InterfaceEventType.SELECT, State.SELECT_CAR, ((object[])p_event.args)[1]);
 				break;
