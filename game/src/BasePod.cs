@@ -42,8 +42,7 @@ public class BasePod : MonoBehaviour {
     {
         get
         {
-            Vector3 velo = velocity;
-            return velo - slipVector;
+            return velocity - slipVector;
         }
     }
 
