@@ -389,7 +389,7 @@ public class BasePod : MonoBehaviour {
                 RaycastHit hit;
                 // The cast goes from the pod center against the contact normal, so the hit normal
                 // comes from the ground surface itself.
-                if (Physics.Raycast(transform.position, -e.normal, out hit, 100, (int)TubeRaceApplication.GROUND_LAYER_BIT)) {
+                if (Physics.Raycast(transform.position, -e.normal, out hit, 100, TubeRaceApplication.GROUND_LAYER_BIT)) {
                     normal += hit.normal;
                     normalCount++;
                 }

@@ -99,7 +99,7 @@ public class TubeRaceApplication : MonoBehaviour
 			{
 				case InterfaceEventType.MOUSE_OVER:
 				{					
-					AudioSource source = GameObject.Find("ui.sfx.over").GetComponent<AudioSource>() as AudioSource;
+					AudioSource source = GameObject.Find("ui.sfx.over").GetComponent<AudioSource>();
 					
 					source.PlayOneShot(source.clip);
 				}
@@ -107,7 +107,7 @@ public class TubeRaceApplication : MonoBehaviour
 				
 				case InterfaceEventType.MOUSE_CLICK:
 				{					
-					AudioSource source = GameObject.Find("ui.sfx.click").GetComponent<AudioSource>() as AudioSource;
+					AudioSource source = GameObject.Find("ui.sfx.click").GetComponent<AudioSource>();
 					
 					source.Play();
 				}
