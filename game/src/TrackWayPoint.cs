@@ -213,8 +213,6 @@ public class TrackWayPoint : MonoBehaviour {
 		org = transform.position;
 		dir = transform.right;
 		
-		org = transform.position;
-		
 		// The p0 and p1 wall hits stay at zero if no wall is within 20 units. The capsule below
 		// then spans toward the origin.
 		if ( Physics.Raycast( org, dir, out hit, 20, TubeRaceApplication.WALL_LAYER_BIT ) ) {

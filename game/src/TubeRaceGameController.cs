@@ -34,7 +34,7 @@ public class TubeRaceGameController : MonoBehaviour {
 	}
 	
 	protected void	Awake(){
-		name = name = "@TubeRaceGame";
+		name = "@TubeRaceGame";
 		instance = this;
 		
 		// setup

@@ -168,8 +168,7 @@ public class TubeRaceHUD : ContainerObject
         set
         {
             // The scaled figure is truncated toward zero, so 10.9 is shown as "32".
-            this.
-            _speedLabel.text = (int)(value * 3) + string.Empty;
+            this._speedLabel.text = (int)(value * 3) + string.Empty;
         }
     }
 

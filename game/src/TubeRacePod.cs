@@ -54,11 +54,7 @@ public class TubeRacePod : BasePod {
 
     public TrackWayPoint currentTrackPoint {
         get { return _currentTrackPoint; }
-        set {
-            if (_currentTrackPoint == null) { _currentTrackPoint = value;  } else {
-                _currentTrackPoint = value;
-            }
-        }
+        set { _currentTrackPoint = value; }
     }
 
     protected float _targetAngle;
