@@ -19,7 +19,7 @@ public class Facebook : MonoBehaviour
 	private static void InitializeGameObject()
 	{
 		if(_controller != null) return;
-		GameObject l_facebookManager = new GameObject("FacebookManager");
+		GameObject l_facebookManager = new GameObject(FacebookConstants.FACEBOOK_MANAGER);
 		_controller = l_facebookManager.AddComponent<Facebook>();
 	}
 
@@ -33,28 +33,28 @@ public class Facebook : MonoBehaviour
 	{
 		InitializeGameObject();
 		
-		Application.ExternalCall("requestLoginStatus", new string[]{});
+		Application.ExternalCall(FacebookConstants.JsMethods.REQUEST_LOGIN_STATUS, new string[]{});
 	}
 
 	public static void Login()
 	{
 		InitializeGameObject();
 		
-		Application.ExternalCall("requestLogin", new string[]{});
+		Application.ExternalCall(FacebookConstants.JsMethods.REQUEST_LOGIN, new string[]{});
 	}
 
 	public static void Logout()
 	{
 		InitializeGameObject();
 		
-		Application.ExternalCall("requestLogout", new string[]{});
+		Application.ExternalCall(FacebookConstants.JsMethods.REQUEST_LOGOUT, new string[]{});
 	}
 
 	public static void RequestLoggedInUserData()
 	{		
 		InitializeGameObject();
 
-		Application.ExternalCall("requestUserData", new string[]{});
+		Application.ExternalCall(FacebookConstants.JsMethods.REQUEST_USER_DATA, new string[]{});
 	}
 
 	public static void PostMessageToWall(string p_message)
@@ -67,14 +67,14 @@ public class Facebook : MonoBehaviour
 		
 		InitializeGameObject();
 		
-		Application.ExternalCall("publishMessage", new string[]{p_message});
+		Application.ExternalCall(FacebookConstants.JsMethods.POST_MESSAGE, new string[]{p_message});
 	}
 
 	public static void RequestUserFriends()
 	{
 		InitializeGameObject();
 
-		Application.ExternalCall("requestFriends", new string[]{});
+		Application.ExternalCall(FacebookConstants.JsMethods.REQUEST_FRIENDS, new string[]{});
 	}
 
 	public void OnFacebookEvent(string p_args)
