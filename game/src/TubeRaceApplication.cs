@@ -238,7 +238,7 @@ public class TubeRaceApplication : MonoBehaviour
 			{
 				if (mat != null)
 				{
-					if (mat.name.IndexOf("tubejet_col") >= 0.0f)
+					if (mat.name.IndexOf("tubejet_col") >= 0)
 					{
 						mat.SetColor("_Emission",Color.Lerp(new Color(0.2f,0f,0f,1),new Color(0.6f,0f,0f,1),t * maxred));
 					}
@@ -252,7 +252,7 @@ public class TubeRaceApplication : MonoBehaviour
 			{
 				if (mat != null)
 				{
-					if (mat.name.IndexOf("tubeoss_col") >= 0.0f)
+					if (mat.name.IndexOf("tubeoss_col") >= 0)
 					{
 						mat.SetColor("_Emission",Color.Lerp(new Color(0f,0f,0.2f,1.0f),new Color(0f,0f,0.08f,1.0f),t * maxblue));
 					}
@@ -268,7 +268,7 @@ public class TubeRaceApplication : MonoBehaviour
 			{
 				if (mat != null)
 				{
-					if (mat.name.IndexOf("zomax_col") >= 0.0f)
+					if (mat.name.IndexOf("zomax_col") >= 0)
 					{
 						mat.SetColor("_Emission",Color.Lerp(new Color(0f,0.2f,0f,1.0f),new Color(0f,0.5f,0f,1.0f),t * maxgreen));
 					}
