@@ -111,9 +111,8 @@ public class RankingFormScreen : ContainerObject
         _acceptBrandNewsLabel.textColor = Color.white;
         _acceptBrandNewsLabel.x = _acceptBrandNewsRadio.x + 33;
         _acceptBrandNewsLabel.y = _acceptBrandNewsRadio.y + 12;
-        // This label shares its name with the game news label; neither name is matched by the
-        // click handler.
-        _acceptBrandNewsLabel.name = "game_news_text";
+        // Neither news label's name is matched by the click handler.
+        _acceptBrandNewsLabel.name = "brand_news_text";
         _acceptBrandNewsLabel.visible = true;
 
 

@@ -148,9 +148,8 @@ public class RegisterFormScreen:ContainerObject
 		_acceptBrandNewsLabel.textColor = Color.white;
 		_acceptBrandNewsLabel.x = _acceptBrandNewsRadio.x + 40;
 		_acceptBrandNewsLabel.y = _acceptBrandNewsRadio.y + 19;
-		// This reuses the game news label's name; no click case matches it, so a click on it does
-		// nothing.
-		_acceptBrandNewsLabel.name = "game_news_text";
+		// No click case matches this name, so a click on the label does nothing.
+		_acceptBrandNewsLabel.name = "brand_news_text";
 		_acceptBrandNewsLabel.visible = true;
 
 
